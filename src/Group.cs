@@ -171,7 +171,7 @@ namespace ObriRex.Navigator
 				p.Top=m_oNavigator.GetGroupRect(this).Bottom;
 				p.Height=m_oNavigator.GetGroupDrawingHeight(this)+1;
 			}
-			else if(m_oNavigator.Theme==(NavigatorTheme.Office2003))
+			else if(m_oNavigator.Theme==(NavigatorTheme.Classic))
 			{
 				// Office2003 places the panel to the right of the group strip. Sunken and Raised
 				// borders take 3 pixels of width, None takes nothing, and any other style takes 1.
@@ -254,7 +254,7 @@ namespace ObriRex.Navigator
 				Panel.Top=m_oNavigator.GetGroupRect(this).Bottom+2;
 				Panel.Height=m_oNavigator.GetGroupDrawingHeight(this)-1;
 			}
-			else if(m_oNavigator.Theme==(NavigatorTheme.Office2003))
+			else if(m_oNavigator.Theme==(NavigatorTheme.Classic))
 			{
 				Panel.Left=m_oNavigator.GroupSize;
 
@@ -300,7 +300,7 @@ namespace ObriRex.Navigator
 			{
 				// An undocked panel hangs under its own header. A docked panel is aligned so its
 				// bottom meets the next group's header.
-				if(this.Panel.Dock==System.Windows.Forms.DockStyle.None)
+				if(this.Panel.Dock==GroupPanelDock.Top)
 				{
 					Panel.Left=1;
 					Panel.Width = m_oNavigator.Width-2;
@@ -342,9 +342,9 @@ namespace ObriRex.Navigator
 					}
 				}
 			}
-			else if(m_oNavigator.Theme==(NavigatorTheme.Office2003))
+			else if(m_oNavigator.Theme==(NavigatorTheme.Classic))
 			{
-				if(this.Panel.Dock==System.Windows.Forms.DockStyle.None)
+				if(this.Panel.Dock==GroupPanelDock.Top)
 				{
 					Panel.Left=m_oNavigator.GroupSize;
 
@@ -444,7 +444,7 @@ namespace ObriRex.Navigator
 			}
 			else if(m_oNavigator.Theme==(NavigatorTheme.Messenger))
 			{
-				if(this.Panel.Dock==System.Windows.Forms.DockStyle.None)
+				if(this.Panel.Dock==GroupPanelDock.Top)
 				{
 					Panel.Left=31;
 					Panel.Width=m_oNavigator.Width-32;				
@@ -491,7 +491,7 @@ namespace ObriRex.Navigator
 			}
 			if(m_oNavigator.Theme==(NavigatorTheme.WindowsXP))
 			{
-				if(this.Panel.Dock==System.Windows.Forms.DockStyle.None)
+				if(this.Panel.Dock==GroupPanelDock.Top)
 				{
 					Panel.Left=1;
 					Panel.Width = m_oNavigator.Width-2;
@@ -529,9 +529,9 @@ namespace ObriRex.Navigator
 					}
 				}
 			}
-			else if(m_oNavigator.Theme==(NavigatorTheme.Office2003))
+			else if(m_oNavigator.Theme==(NavigatorTheme.Classic))
 			{
-				if(this.Panel.Dock==System.Windows.Forms.DockStyle.None)
+				if(this.Panel.Dock==GroupPanelDock.Top)
 				{
 					Panel.Left=m_oNavigator.GroupSize;
 
@@ -629,7 +629,7 @@ namespace ObriRex.Navigator
 			}
 			else if(m_oNavigator.Theme==(NavigatorTheme.Messenger))
 			{
-				if(this.Panel.Dock==System.Windows.Forms.DockStyle.None)
+				if(this.Panel.Dock==GroupPanelDock.Top)
 				{
 					Panel.Left=31;
 					Panel.Width=m_oNavigator.Width-32;				

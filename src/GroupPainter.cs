@@ -291,7 +291,7 @@ namespace ObriRex.Navigator
 
 			// In the default theme the bottom edge line is drawn only when a border style is set.
 			// The other themes fall back to a fixed 26-pixel threshold.
-			if(m_oNavigator.Theme == NavigatorTheme.Default)
+			if(m_oNavigator.Theme == NavigatorTheme.Classic)
 			{
 				if(m_oNavigator.Style.BorderStyle != BorderStyle.None)
 				{
@@ -402,7 +402,7 @@ namespace ObriRex.Navigator
             {
                 // A free-floating panel (Dock None) pushes the nodes to 4 pixels under its bottom
                 // edge. A docked panel leaves them in place.
-                if (oGroup.Panel.Dock == DockStyle.None)
+                if (oGroup.Panel.Dock == GroupPanelDock.Top)
                 {
                     nY = oGroup.Panel.Bottom + 4;
                 }
@@ -639,7 +639,7 @@ namespace ObriRex.Navigator
 
                 if (oGroup.Panel != null)
                 {
-                    if (oGroup.Panel.Dock == DockStyle.None)
+                    if (oGroup.Panel.Dock == GroupPanelDock.Top)
                     {
                         nY = oGroup.Panel.Bottom + 4;
                     }
@@ -845,7 +845,7 @@ namespace ObriRex.Navigator
 
 			if(oGroup.Panel != null)
 			{
-				if(oGroup.Panel.Dock == DockStyle.None)
+				if(oGroup.Panel.Dock == GroupPanelDock.Top)
 				{
 					nY = oGroup.Panel.Bottom + 4;
 				}
@@ -990,7 +990,7 @@ namespace ObriRex.Navigator
 				m_oNavigator.m_mapRectToGroup.Add(oGroupRect, oGroup);
 			}catch{}
 
-            if (m_oNavigator.Theme == NavigatorTheme.Default)
+            if (m_oNavigator.Theme == NavigatorTheme.Classic)
             {
                 if (m_oNavigator.Style.BorderStyle != BorderStyle.None)
                 {
@@ -1059,7 +1059,7 @@ namespace ObriRex.Navigator
 
             // The space reserved below is GroupSize per following group. For example, height 400,
             // GroupSize 24, 4 groups and index 0 give 400 - 72 - 1 = 327, or 325 with a 3D border.
-            if (m_oNavigator.Theme == NavigatorTheme.Default)
+            if (m_oNavigator.Theme == NavigatorTheme.Classic)
             {
                 if (m_oNavigator.Style.BorderStyle != BorderStyle.None)
                 {
@@ -1089,7 +1089,7 @@ namespace ObriRex.Navigator
 		/// </summary>
 		private void PaintGroupBorderClosed(System.Drawing.Graphics oGraphics, int nX, int nY)
 		{
-			if(m_oNavigator.Theme == NavigatorTheme.Default)
+			if(m_oNavigator.Theme == NavigatorTheme.Classic)
 			{
 				if(m_oNavigator.Style.BorderStyle != BorderStyle.None)
 				{
@@ -1153,7 +1153,7 @@ namespace ObriRex.Navigator
         /// </summary>
         private void PaintGroupBorderExpanded(System.Drawing.Graphics oGraphics, int nX, int nY)
 		{
-			if(m_oNavigator.Theme == NavigatorTheme.Default)
+			if(m_oNavigator.Theme == NavigatorTheme.Classic)
 			{
 				if(m_oNavigator.Style.BorderStyle != BorderStyle.None)
 				{
@@ -1198,7 +1198,7 @@ namespace ObriRex.Navigator
 			
 			// Group-only fading styles fade the caption, not the icon, so the icon gets a solid
 			// fill.
-			if(m_oNavigator.Style.FillStyle == FillStyle.None 
+			if(m_oNavigator.Style.FillStyle == FillStyle.Flat 
 				|| m_oNavigator.Style.FillStyle == FillStyle.GroupHorizontalFading 
 				|| m_oNavigator.Style.FillStyle == FillStyle.GroupVerticalFading
 				|| m_oNavigator.Style.FillStyle == FillStyle.GroupVistaFading)
@@ -1499,13 +1499,13 @@ namespace ObriRex.Navigator
         /// </summary>
         private void PaintGroupText(Group oGroup, System.Drawing.Graphics oGraphics, int nX, int nY)
 		{
-			if(m_oNavigator.Theme == NavigatorTheme.Default)
+			if(m_oNavigator.Theme == NavigatorTheme.Classic)
 			{
 				m_oBrush.Color = oGroup.GetBackColor();
 				
 				// Tab-only fading styles fade the icon, so the caption band here gets a solid
 				// fill.
-				if(m_oNavigator.Style.FillStyle == FillStyle.None 
+				if(m_oNavigator.Style.FillStyle == FillStyle.Flat 
 					|| m_oNavigator.Style.FillStyle == FillStyle.TabHorizontalFading
 					|| m_oNavigator.Style.FillStyle == FillStyle.TabVerticalFading
 					|| m_oNavigator.Style.FillStyle == FillStyle.TabVistaFading)
@@ -1634,7 +1634,7 @@ namespace ObriRex.Navigator
 				sText = sText.Substring(0, newLength) + "...";
 			}
 
-			if(m_oNavigator.Theme == NavigatorTheme.Default)
+			if(m_oNavigator.Theme == NavigatorTheme.Classic)
 			{
 				if(oGroup.UseFormatting == true)
 				{
@@ -1671,7 +1671,7 @@ namespace ObriRex.Navigator
 		/// </summary>
 		private void PaintGroupDesignSelection(Group oGroup, System.Drawing.Graphics oGraphics, int nY)
 		{
-			if(m_oNavigator.Theme == NavigatorTheme.Default)
+			if(m_oNavigator.Theme == NavigatorTheme.Classic)
 			{
 				if(oGroup.DesignSelected)
 				{
@@ -1726,7 +1726,7 @@ namespace ObriRex.Navigator
 		{
 			if(oGroup.DesignHighlighted)
 			{
-				if(m_oNavigator.Theme != NavigatorTheme.Default)
+				if(m_oNavigator.Theme != NavigatorTheme.Classic)
 				{
 					oGraphics.DrawRectangle(Pens.Black, 1, nY + 1, m_oNavigator.Width - 3, 24);
 				}

@@ -3002,7 +3002,7 @@ namespace ObriRex.Navigator
 	
 						if(SelectedGroup.Panel != null)
 						{
-							if(SelectedGroup.Panel.Dock == DockStyle.None)
+							if(SelectedGroup.Panel.Dock == GroupPanelDock.Top)
 								m_oScrollBar.Top = SelectedGroup.Panel.Bottom + 4;
 							else
 								m_oScrollBar.Top = oGroupHeaderRect.Top + oGroupHeaderRect.Height;
@@ -3137,7 +3137,7 @@ namespace ObriRex.Navigator
 	
 						if(SelectedGroup.Panel != null)
 						{
-							if(SelectedGroup.Panel.Dock == DockStyle.None)
+							if(SelectedGroup.Panel.Dock == GroupPanelDock.Top)
 								m_oScrollBar.Top = SelectedGroup.Panel.Bottom + 2;
 							else
 								m_oScrollBar.Top = oGroupHeaderRect.Top + oGroupHeaderRect.Height + 2;
@@ -3261,7 +3261,7 @@ namespace ObriRex.Navigator
 						m_oScrollBar.Left = Width - m_oScrollBar.Width-2;
 						if(SelectedGroup.Panel != null)
 						{
-							if(SelectedGroup.Panel.Dock == DockStyle.None)
+							if(SelectedGroup.Panel.Dock == GroupPanelDock.Top)
 							{
 								m_oScrollBar.Top = SelectedGroup.Panel.Bottom + 3;
 								m_oScrollBar.Height = nItemsDrawingSpace + 1;

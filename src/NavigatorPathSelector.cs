@@ -58,7 +58,7 @@ namespace ObriRex.Navigator
 				item = item.Parent;
 			}
 
-			OnPaintDropDown( null, pos + 1, e );
+			OnPaintDropDown( (Node)null, pos + 1, e );
 			pos += 14;
 
 			// This pass only measures (17 + group width + 16 + each node width + 14) to decide

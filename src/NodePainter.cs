@@ -287,7 +287,7 @@ namespace ObriRex.Navigator
 				oGraphics.FillRectangle(m_oBrush, oNodeRect.X + 1, oNodeRect.Y - 2, Width - (oNodeRect.X + 3) - nRight, oNodeRect.Height);
 
 				m_oBrush.Color = oNode.GetSelectedBackColor();
-				if(oNode.GetSelectedFillStyle() == SelectedFillStyle.Solid)
+				if(oNode.GetSelectedFillStyle() == SelectedFillStyle.Flat)
 					oGraphics.FillRectangle(m_oBrush, oNodeRect.X + 2, oNodeRect.Y - 1, Width - (oNodeRect.X + 5) - nRight, oNodeRect.Height - 2);
 				if(oNode.GetSelectedFillStyle() == 
 					SelectedFillStyle.VistaFading)
@@ -685,11 +685,11 @@ namespace ObriRex.Navigator
 		}
 		
 		/// <summary>
-		/// Unknown fill styles fall back to Flat, the same result as Solid.
+		/// Unknown fill styles fall back to Flat.
 		/// </summary>
 		private AreaFillStyle FillStyle2AreaFillStyle(SelectedFillStyle fs)
 		{
-			if(fs == SelectedFillStyle.Solid)
+			if(fs == SelectedFillStyle.Flat)
 				return AreaFillStyle.Flat;
 			if(fs == SelectedFillStyle.HorizontalFading)
 				return AreaFillStyle.HorizontalFading;
