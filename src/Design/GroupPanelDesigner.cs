@@ -51,16 +51,16 @@ namespace ObriRex.Navigator.Design
 				m_Panel.Top = Nav.GetGroupRect(Nav.SelectedGroup).Bottom;
 				m_Panel.Height = Nav.GetGroupDrawingHeight(Nav.SelectedGroup) + 1;
 			}
-			else if(Nav.Theme == NavigatorTheme.Office2003)
+			else if(Nav.Theme == NavigatorTheme.Classic)
 			{
 				m_Panel.Left = Nav.GroupSize + 1; 
-				// In the Office2003 theme the width depends on the border style: Sunken and Raised
+				// In the Classic theme the width depends on the border style: Sunken and Raised
 				// give up three pixels besides GroupSize, None gives up none, any other style
 				// gives up one.
-				if(m_Panel.Group.Navigator.Style.BorderStyle == BorderStyle.Sunken ||
-					m_Panel.Group.Navigator.Style.BorderStyle == BorderStyle.Raised )
+				if(m_Panel.Group.Navigator.Style.BorderStyle == ObriRex.Navigator.BorderStyle.Sunken ||
+					m_Panel.Group.Navigator.Style.BorderStyle == ObriRex.Navigator.BorderStyle.Raised )
 					m_Panel.Width = m_Panel.Group.Navigator.Width - 1 - m_Panel.Group.Navigator.GroupSize - 2;
-				else if(m_Panel.Group.Navigator.Style.BorderStyle == BorderStyle.None)
+				else if(m_Panel.Group.Navigator.Style.BorderStyle == ObriRex.Navigator.BorderStyle.None)
 					m_Panel.Width = m_Panel.Group.Navigator.Width - m_Panel.Group.Navigator.GroupSize;
 				else
 					m_Panel.Width = m_Panel.Group.Navigator.Width - 1 - m_Panel.Group.Navigator.GroupSize;
@@ -68,10 +68,10 @@ namespace ObriRex.Navigator.Design
 				
 				// The height adds 0, 3 or 2 pixels to the group's drawing height, following the
 				// same three border cases.
-				if(Nav.Style.BorderStyle == BorderStyle.Sunken ||
-					Nav.Style.BorderStyle == BorderStyle.Raised )
+				if(Nav.Style.BorderStyle == ObriRex.Navigator.BorderStyle.Sunken ||
+					Nav.Style.BorderStyle == ObriRex.Navigator.BorderStyle.Raised )
 					m_Panel.Height = Nav.GetGroupDrawingHeight(Nav.SelectedGroup);
-				else if(Nav.Style.BorderStyle == BorderStyle.None)
+				else if(Nav.Style.BorderStyle == ObriRex.Navigator.BorderStyle.None)
 					m_Panel.Height = Nav.GetGroupDrawingHeight(Nav.SelectedGroup) + 3;
 				else
 					m_Panel.Height = Nav.GetGroupDrawingHeight(Nav.SelectedGroup) + 2;

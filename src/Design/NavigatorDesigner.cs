@@ -137,7 +137,7 @@ namespace ObriRex.Navigator.Design
 		protected Point				m_oMouseDown = Point.Empty;
 		protected DragDropPopup		m_oDragDropPop = null;
 
-		protected Cursor			m_oLastCursor = Cursors.Arrow;
+		protected Cursor			m_oLastCursor = System.Windows.Forms.Cursors.Arrow;
 		/// <summary>
 		/// Background thread that keeps scrolling the selected group while a node is dragged near
 		/// its edge. Every new start, and every button up, aborts the previous one.
@@ -1009,7 +1009,7 @@ namespace ObriRex.Navigator.Design
 								// Shows an arrow over nodes and groups and restores the earlier
 								// cursor elsewhere.
 								m_oLastCursor = Cursor.Current;
-								Cursor.Current = Cursors.Arrow;
+								Cursor.Current = System.Windows.Forms.Cursors.Arrow;
 							}
 							else
 							{
@@ -2099,6 +2099,21 @@ namespace ObriRex.Navigator.Design
 
 		protected void OnApplyColorScheme(object sender, EventArgs e)
 		{
+			if (m_oSelectedNode != null)
+				m_oActionMenuNode.Show(Cursor.Position.X - 21, Cursor.Position.Y);
+			else if (m_oSelectedGroup != null)
+				m_oActionMenuGroup.Show(Cursor.Position.X - 21, Cursor.Position.Y);
+		}
+
+		/// <summary>
+		/// The designer's verbs, handed to the host.
+		/// </summary>
+		public override DesignerVerbCollection Verbs
+		{
+			get
+			{
+				return m_aVerbs;
+			}
 		}
 
 		#endregion
