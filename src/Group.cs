@@ -173,7 +173,7 @@ namespace ObriRex.Navigator
 			}
 			else if(m_oNavigator.Theme==(NavigatorTheme.Classic))
 			{
-				// Office2003 places the panel to the right of the group strip. Sunken and Raised
+				// Classic places the panel to the right of the group strip. Sunken and Raised
 				// borders take 3 pixels of width, None takes nothing, and any other style takes 1.
 				// For example, Width 200 and GroupSize 30 give 167, 170 or 169.
 				p.Left=m_oNavigator.GroupSize+1;
