@@ -701,8 +701,7 @@ namespace ObriRex.Navigator
 			Collection.Remove(this);
 			Collection.Insert(0,this);
 			this.Navigator.CanFireNodeEvent=true;
-			this.Navigator.SetSelectedGroup2(sel);
-			this.m_bIsSelected=true;
+			this.Navigator.SetSelectedGroup(sel);
 			Navigator.InvokeAfterGroupPositionChange(this); 
 			Navigator.Invalidate();
 		}
@@ -725,8 +724,7 @@ namespace ObriRex.Navigator
 			Collection.Remove(this);
 			Collection.Add(this);
 			this.Navigator.CanFireNodeEvent=true;
-			this.Navigator.SetSelectedGroup2(sel);
-			this.m_bIsSelected=true;
+			this.Navigator.SetSelectedGroup(sel);
 			Navigator.InvokeAfterGroupPositionChange(this); 
 			Navigator.Invalidate();
 		}
@@ -750,8 +748,7 @@ namespace ObriRex.Navigator
 			// above the old position.
 			Collection.Insert(nIndex-1, this);
 			this.Navigator.CanFireNodeEvent=true;
-			this.Navigator.SetSelectedGroup2(sel);
-			this.m_bIsSelected=true;
+			this.Navigator.SetSelectedGroup(sel);
 			Navigator.InvokeAfterGroupPositionChange(this); 
 			Navigator.Invalidate();
 		}
@@ -774,8 +771,7 @@ namespace ObriRex.Navigator
 			// After removal the old slot holds the next group, so nIndex+1 lands just below it.
 			Collection.Insert(nIndex+1,this);
 			this.Navigator.CanFireNodeEvent=true;
-			this.Navigator.SetSelectedGroup2(sel);
-			this.m_bIsSelected=true;
+			this.Navigator.SetSelectedGroup(sel);
 			Navigator.InvokeAfterGroupPositionChange(this);
 			Navigator.Invalidate();
 		}

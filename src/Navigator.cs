@@ -1646,8 +1646,13 @@ namespace ObriRex.Navigator
 				if(value == null && Groups.Count > 0)
 					value = Groups[0];
 
+				// A selection refused by a Before event leaves the current group selected.
 				if(value != null && CanFireNodeEvent)
+				{
 					value.Select();
+					if(!value.IsSelected)
+						return;
+				}
 
 				m_oSelectedGroup = value;
 			}
@@ -1675,19 +1680,19 @@ namespace ObriRex.Navigator
 			{
 				if(value == null)
 					ClearNodeSelection();
-
-
-				// Clear previous selection
-				if(m_oSelectedNode != null)
-					ClearAllSelection();
-
-
-				// Set selection
-				m_oSelectedNode = value;
 				// A node that is being moved is stored as selected but Select is not called on it.
-				if(!(m_oSelectedNode == null || m_oSelectedNode.NodeMoving))
-					m_oSelectedNode.Select();
-				
+				else if(value.NodeMoving)
+				{
+					// Clear previous selection
+					if(m_oSelectedNode != null)
+						ClearAllSelection();
+					m_oSelectedNode = value;
+				}
+				// Select clears the previous selection itself, and keeps it when a Before event
+				// refuses the node.
+				else
+					value.Select();
+
 				Invalidate();
 			}
 		}
@@ -1799,7 +1804,7 @@ namespace ObriRex.Navigator
 					m_bFocus = false;
 					return false;
 				}
-				Group oUpGroup = Groups[m_oSelectedGroup.Index-1];
+				Group oUpGroup = GetGroupAt(m_oSelectedGroup.Index-1);
 				oUpGroup.Select();
 				Invalidate();
 				return true;
@@ -1812,7 +1817,7 @@ namespace ObriRex.Navigator
 					m_bFocus = false;
 					return false;
 				}
-				Group oDownGroup = Groups[m_oSelectedGroup.Index+1];
+				Group oDownGroup = GetGroupAt(m_oSelectedGroup.Index+1);
 				oDownGroup.Select();
 				Invalidate();
 				return true;
@@ -1848,6 +1853,18 @@ namespace ObriRex.Navigator
 			}
 
 			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		/// <summary>
+		/// Returns the group shown at a position: Group.Index is the position in text order when
+		/// Sorted, which can differ from the position in Groups.
+		/// </summary>
+		private Group GetGroupAt(int nIndex)
+		{
+			foreach(Group oGroup in Groups)
+				if(oGroup.Index == nIndex)
+					return oGroup;
+			return null;
 		}
 
 		/// <summary>
