@@ -885,9 +885,10 @@ namespace ObriRex.Navigator.Design
 								oNode.Select();
 								oNode.DesignSelected = true;
 
-								// Remembers the node as a possible drag source. m_oSelectedGroup
-								// is left unchanged here.
+								// Remembers the node as a possible drag source, and its group for
+								// the verbs that need one, such as Add Node and Delete Node.
 								m_oDragNode = oNode;
+								m_oSelectedGroup = oNode.Group;
 								m_oSelectedNode = oNode;
 
 								m_bSkipSelectionChange = true;
@@ -2058,8 +2059,7 @@ namespace ObriRex.Navigator.Design
 
 		protected void OnDeleteNode(object sender, EventArgs e)
 		{
-			// Needs both a selected group and a selected node. A node chosen with the mouse only
-			// has a group when it was set elsewhere.
+			// Needs both a selected group and a selected node.
 			if (m_oSelectedGroup == null)
 				return;
 			
@@ -3189,6 +3189,7 @@ namespace ObriRex.Navigator.Design
 					oGroup.Select();
 					oGroup.DesignSelected = true;
 					m_oSelectedGroup = oGroup;
+					m_oSelectedNode = null;
 					m_oNavigator.Invalidate();
 					return true;
 				}
