@@ -1613,8 +1613,10 @@ namespace ObriRex.Navigator
 			string sText = oGroup.FormattedText;
 
 			// Same estimate as the WindowsXP caption: average character width, excess pixels, plus
-			// 3 characters to make room for "...".
-			if(nX + nWidth > m_oNavigator.Width - 15)
+			// 3 characters to make room for "...". The Classic caption starts right of the icon
+			// column, so its excess is counted from there.
+			int nTextX = (m_oNavigator.Theme == NavigatorTheme.Classic) ? nX + m_oNavigator.GroupSize : nX;
+			if(nTextX + nWidth > m_oNavigator.Width - 15)
 			{
 				// textwidth = received width
 				// sText.Length = received length
@@ -1623,7 +1625,7 @@ namespace ObriRex.Navigator
 				float nCharWidth = oSizeF.Width / float.Parse(sText.Length.ToString());
 			
 				// calculate how many characters it is to much
-				int removeCharacters = (int) ((nX + nWidth - m_oNavigator.Width + 15) / nCharWidth) + 3;
+				int removeCharacters = (int) ((nTextX + nWidth - m_oNavigator.Width + 15) / nCharWidth) + 3;
 				if(removeCharacters < 0)
 					removeCharacters = 0;
 

@@ -128,21 +128,21 @@ namespace ObriRex.Navigator
 			if (BackColor == Color.Transparent)
 				BackColor = SystemColors.Control;
 			base.OnPaint(pe);
-			// The rest of this method only runs when a border line is wanted, so the theme region
-			// below is not updated while BorderLine is false.
-			if (!BorderLine) return;
-			Pen borderPen = new Pen(m_LineColor, 1f);
-			// A top-docked panel gets its line along the bottom edge; any other dock draws it
-			// along the top edge, next to the group header.
-			if (Dock == GroupPanelDock.Top) 
+			if (BorderLine)
 			{
-				pe.Graphics.DrawLine(borderPen, 0, this.Height - 1, this.Width, this.Height - 1);
-			} 
-			else 
-			{
-				pe.Graphics.DrawLine(borderPen, 0, 0, this.Width, 0);
+				Pen borderPen = new Pen(m_LineColor, 1f);
+				// A top-docked panel gets its line along the bottom edge; any other dock draws it
+				// along the top edge, next to the group header.
+				if (Dock == GroupPanelDock.Top) 
+				{
+					pe.Graphics.DrawLine(borderPen, 0, this.Height - 1, this.Width, this.Height - 1);
+				} 
+				else 
+				{
+					pe.Graphics.DrawLine(borderPen, 0, 0, this.Width, 0);
+				}
+				borderPen.Dispose();
 			}
-			borderPen.Dispose();
 			if (DesignMode) 
 			{
 				// Two dotted rectangles mark the panel's bounds only in the designer.

@@ -250,11 +250,7 @@ namespace ObriRex.Navigator
 			}
 		}
 
-		/// <summary>
-		/// The designer matches ShouldSerialize methods to properties by name, and no property is
-		/// named FadeColor, so this method does not govern BackFadeColor.
-		/// </summary>
-		private bool ShouldSerializeFadeColor()
+		private bool ShouldSerializeBackFadeColor()
 		{
 			return (m_clrBackFadeColor != Color.LightSteelBlue);
 		}
