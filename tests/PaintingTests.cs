@@ -161,11 +161,9 @@ namespace ObriRex.Navigator.Tests
 				drawing = nav.GetGroupDrawingHeight(mail);
 				Assert.Equal(new Rectangle(26, nav.GetGroupRect(mail).Bottom, 308 - 1 - 26 - 2, drawing), panel.Bounds);
 
-				// WindowsXP headers are 26 pixels high as the Normal Classic ones, so the rectangles
-				// of a Classic paint serve (the WindowsXP painter needs theme images).
-				nav.Style.BorderStyle = BorderStyle.Solid;
-				Paint(nav).Dispose();
+				// WindowsXP spans the control under the header its own painter mapped.
 				nav.Theme = NavigatorTheme.WindowsXP;
+				Paint(nav).Dispose();
 				mail.FitPanel();
 				Assert.Equal(new Rectangle(1, 26 + 2, 308 - 2, nav.GetGroupDrawingHeight(mail) - 1), panel.Bounds);
 
@@ -402,6 +400,55 @@ namespace ObriRex.Navigator.Tests
 					Assert.Equal(240 - 26 - 1 - 2, nav.GetGroupRect(nav.Groups[1]).Y);
 					Assert.True(Same(nav.Style.BorderColor, bitmap.GetPixel(2, nav.GetGroupRect(nav.Groups[1]).Y + 10)));
 				}
+			}
+		}
+
+		[Fact]
+		public void ThemedGroupsPaintTheirImagesAndFillTheMaps()
+		{
+			Navigator nav;
+			using (Form form = Host(out nav))
+			{
+				Group mail = nav.Groups[0], notes = nav.Groups[1];
+				// The centre pixel of a theme image as the library embeds it.
+				Func<string, Color> image = name =>
+				{
+					using (Bitmap bitmap = new Bitmap(typeof(Navigator).Assembly.GetManifestResourceStream("ObriRex.Navigator.Images." + name)))
+						return bitmap.GetPixel(bitmap.Width / 2, bitmap.Height / 2);
+				};
+
+				// WindowsXP: 26-pixel tabs of two end caps with the middle tiled between them.
+				nav.Theme = NavigatorTheme.WindowsXP;
+				using (Bitmap bitmap = Paint(nav))
+				{
+					Assert.Equal(new Rectangle(1, 0, 305, 26), nav.GetGroupRect(mail));
+					Assert.Equal(new Rectangle(1, 240 - 26 - 1, 305, 26), nav.GetGroupRect(notes));
+					Assert.Same(notes, nav.GetSubObjectAtPoint(new Point(100, 220)));
+					Assert.Equal(new Point(5 + 12, 26 + 6), nav.GetNodeRect(mail.Nodes[0]).Location);
+					Assert.True(Same(image("Theme2_MiddleOfTab_Selected.png"), bitmap.GetPixel(200, 13)));
+					Assert.True(Same(image("Theme2_MiddleOfTab.png"), bitmap.GetPixel(200, 213 + 13)));
+					Assert.True(Same(image("Theme2_RightSideOfTab.png"), bitmap.GetPixel(308 - 3, 213 + 13)));
+				}
+				notes.IsHover = true;
+				using (Bitmap bitmap = Paint(nav))
+					Assert.True(Same(image("Theme2_MiddleOfTab_Hover.png"), bitmap.GetPixel(200, 213 + 13)));
+
+				// Messenger: tabs in the strip left of the tree, 44 pixels apart; the selected tab is
+				// as wide as its image, which reaches into the tree.
+				notes.IsHover = false;
+				nav.Theme = NavigatorTheme.Messenger;
+				using (Bitmap bitmap = Paint(nav))
+				{
+					Assert.Equal(new Rectangle(1, 0, 33, 44), nav.GetGroupRect(mail));
+					Assert.Equal(new Rectangle(1, 44, 31, 44), nav.GetGroupRect(notes));
+					Assert.Same(notes, nav.GetSubObjectAtPoint(new Point(15, 60)));
+					Assert.Equal(new Point(33 - 2 + 5 + 12, 26 + 7), nav.GetNodeRect(mail.Nodes[0]).Location);
+					Assert.True(Same(image("Theme1_SelectedTab1.png"), bitmap.GetPixel(15, 24)));
+					Assert.True(Same(image("Theme1_UnselectedTab.png"), bitmap.GetPixel(15, 44 + 24)));
+				}
+				notes.IsHover = true;
+				using (Bitmap bitmap = Paint(nav))
+					Assert.True(Same(image("Theme1_UnselectedTab_Hover.png"), bitmap.GetPixel(15, 44 + 24)));
 			}
 		}
 
