@@ -84,23 +84,7 @@ namespace ObriRex.Navigator.Tests
 		/// </summary>
 		static void Paint(Navigator oNavigator)
 		{
-			oNavigator.m_mapGroupToRect.Clear(); oNavigator.m_mapRectToGroup.Clear();
-			oNavigator.m_mapSubItemToRect.Clear(); oNavigator.m_mapRectToSubItem.Clear();
-			oNavigator.m_mapItemBoxToRect.Clear(); oNavigator.m_mapRectToItemBox.Clear();
-			using (Bitmap oBitmap = new Bitmap(oNavigator.Width, oNavigator.Height))
-			using (Graphics g = Graphics.FromImage(oBitmap))
-			{
-				GroupPainter oPainter = new GroupPainter(oNavigator);
-				int nTop = 0, nOrder = 0;
-				foreach (Group oGroup in oNavigator.Groups)
-				{
-					oGroup.GroupOrder = nOrder++;
-					if (oGroup.IsSelected)
-						oPainter.PaintGroupExpanded(oGroup, g, ref nTop);
-					else
-						oPainter.PaintGroupClosed(oGroup, g, ref nTop);
-				}
-			}
+			PaintingTests.Paint(oNavigator).Dispose();
 		}
 
 		const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, MK_LBUTTON = 1, MK_CONTROL = 8;

@@ -42,7 +42,7 @@ namespace ObriRex.Navigator.Tests
 		/// Paints every group as Navigator.PaintGroups does: maps cleared, closed headers and the
 		/// selected group's body in group order, from 2 pixels down inside a 3-D border.
 		/// </summary>
-		private static Bitmap Paint(Navigator nav)
+		internal static Bitmap Paint(Navigator nav)
 		{
 			Bitmap bitmap = new Bitmap(nav.Width, nav.Height);
 			using (Graphics graphics = Graphics.FromImage(bitmap))
