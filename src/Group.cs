@@ -782,7 +782,10 @@ namespace ObriRex.Navigator
 		public void Remove() 
 		{
 			Collection.Remove(this);
-			Draw();
+			// A removed group is no longer selected, so its panel is hidden and Draw does not
+			// show it again.
+			if (Panel != null)  Panel.Hide();
+			ClearSelection();
 		}
 
 		/// <summary>

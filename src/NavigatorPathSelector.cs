@@ -28,7 +28,7 @@ namespace ObriRex.Navigator
 		/// <summary>
 		/// Lays out and draws the breadcrumb for node, rebuilding the hit areas as it goes, so
 		/// clicks and hover always match the last paint. A null node shows only the leading button
-		/// and the selected group.
+		/// and the selected group, if there is one.
 		/// </summary>
 		private void OnPaintNode( Node node, PaintEventArgs e )
 		{
@@ -45,7 +45,8 @@ namespace ObriRex.Navigator
 				OnPaintDropDown( node, pos + 1, e );
 				pos += 14;
 
-                OnPaintDropDown( this.Navigator.SelectedGroup, pos, e );
+				if ( this.Navigator.SelectedGroup != null )
+					OnPaintDropDown( this.Navigator.SelectedGroup, pos, e );
 				return;
 			}
 

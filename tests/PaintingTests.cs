@@ -105,6 +105,19 @@ namespace ObriRex.Navigator.Tests
 				mail.RemovePanel();
 				Assert.Null(mail.Panel);
 				Assert.False(nav.Controls.Contains(panel));
+
+				// Removing the selected last group takes its panel out of view; clearing the groups
+				// while the last one is selected and holds a panel ends without an exception.
+				notes.Select();
+				notes.AddPanel();
+				panel = notes.Panel;
+				notes.Remove();
+				Assert.False(panel.Visible);
+				mail.Select();
+				mail.AddPanel();
+				panel = mail.Panel;
+				nav.Groups.Clear();
+				Assert.False(panel.Visible);
 			}
 		}
 

@@ -139,6 +139,16 @@ namespace ObriRex.Navigator.Tests
 				oSelector.Paint().Dispose();
 				Assert.Equal(3, oSelector.Areas().Count);
 				Assert.NotEqual(Rectangle.Empty, oSelector.AreaOf(oMail.Nodes[1]));
+
+				// A navigator with no groups yet gets the leading button alone, then its path.
+				oNavigator = new Navigator();
+				oSelector.Navigator = oNavigator;
+				oSelector.Paint().Dispose();
+				Assert.Equal(1, oSelector.Areas().Count);
+				oNavigator.AddNodeByPath("\\Notes\\Ideas");
+				oNavigator.SelectedNode = oNavigator.GetNodeByPath("\\Notes\\Ideas");
+				oSelector.Paint().Dispose();
+				Assert.Equal(3, oSelector.Areas().Count);
 			}
 			finally
 			{
