@@ -289,6 +289,9 @@ namespace ObriRex.Navigator
                     this.Navigator.SetSelectedGroup(null);
                 }
             }
+            // As in Group.Remove, the removed group's panel is hidden and it is no longer selected.
+            if (oGroup.Panel != null)  oGroup.Panel.Hide();
+            oGroup.ClearSelection();
         }
 
         /// <summary>

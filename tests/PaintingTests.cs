@@ -118,6 +118,13 @@ namespace ObriRex.Navigator.Tests
 				panel = mail.Panel;
 				nav.Groups.Clear();
 				Assert.False(panel.Visible);
+				// Removing the selected group by index does the same.
+				Group stock = nav.Groups.Add("Stock");
+				stock.Select();
+				stock.AddPanel();
+				nav.Groups.RemoveAt(0);
+				Assert.False(stock.Panel.Visible);
+				Assert.False(stock.IsSelected);
 			}
 		}
 
