@@ -3620,13 +3620,15 @@ namespace ObriRex.Navigator
 					oFlashingNode.Flash = bFlash;
 					oFlashingNode = oFlashingNode.Parent;
 				}
-				// Invalidate is called from the flash thread.
-				Invalidate();
+				// The repaint is posted to the UI thread; a navigator with no handle is not painted.
+				if(IsHandleCreated)
+					BeginInvoke(new MethodInvoker(this.Invalidate));
 				Thread.Sleep(150);
 				bFlash =! bFlash;
 			}
 			FlashingNode = null;
-			Invalidate();
+			if(IsHandleCreated)
+				BeginInvoke(new MethodInvoker(this.Invalidate));
 		}
 
 		/// <summary>
