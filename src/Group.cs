@@ -782,10 +782,6 @@ namespace ObriRex.Navigator
 		public void Remove() 
 		{
 			Collection.Remove(this);
-			// A removed group is no longer selected, so its panel is hidden and Draw does not
-			// show it again.
-			if (Panel != null)  Panel.Hide();
-			ClearSelection();
 		}
 
 		/// <summary>

@@ -265,6 +265,14 @@ namespace ObriRex.Navigator
                     this.Navigator.SetSelectedGroup(null);
                 }
             }
+            // A removed group is no longer selected, so its panel is hidden and Draw does not show
+            // it again. A group that Group.MoveUp and the like take out and put back, with
+            // CanFireNodeEvent false, keeps both.
+            if (this.Navigator == null || this.Navigator.CanFireNodeEvent == true)
+            {
+                if (value.Panel != null)  value.Panel.Hide();
+                value.ClearSelection();
+            }
         }
 
         /// <summary>
@@ -289,7 +297,7 @@ namespace ObriRex.Navigator
                     this.Navigator.SetSelectedGroup(null);
                 }
             }
-            // As in Group.Remove, the removed group's panel is hidden and it is no longer selected.
+            // As in Remove, the removed group's panel is hidden and it is no longer selected.
             if (oGroup.Panel != null)  oGroup.Panel.Hide();
             oGroup.ClearSelection();
         }

@@ -125,6 +125,18 @@ namespace ObriRex.Navigator.Tests
 				nav.Groups.RemoveAt(0);
 				Assert.False(stock.Panel.Visible);
 				Assert.False(stock.IsSelected);
+				// A selected group keeps its panel and selection when moved, but not when removed
+				// through the collection.
+				Group tools = nav.Groups.Add("Tools");
+				nav.Groups.Add("Parts");
+				tools.Select();
+				tools.AddPanel();
+				tools.MoveDown();
+				Assert.True(tools.Panel.Visible);
+				Assert.True(tools.IsSelected);
+				nav.Groups.Remove(tools);
+				Assert.False(tools.Panel.Visible);
+				Assert.False(tools.IsSelected);
 			}
 		}
 
