@@ -1898,8 +1898,8 @@ namespace ObriRex.Navigator
 			get 
 			{
 				// Outside design mode the formatting markup is stripped; FormattedText returns the
-				// raw text.
-				if(!m_oNavigator.IsDesignMode)
+				// raw text. A group with no navigator yet is not in design mode.
+				if(m_oNavigator==null || !m_oNavigator.IsDesignMode)
 					return StringDrawUtils.GetInstance().GetTextFromFormattedString(m_sText);
 				else return m_sText;
 			}

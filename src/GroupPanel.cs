@@ -151,8 +151,8 @@ namespace ObriRex.Navigator
 				pe.Graphics.DrawRectangle(designModePen, 0, 0, this.Width -1, this.Height -1);
 				pe.Graphics.DrawRectangle(designModePen, 1, 1, this.Width -3, this.Height -3);
 			}
-			// The region is rebuilt only when the theme changes, not on every paint; Group must be
-			// set or this line throws.
+			// The region is rebuilt only when the theme changes or OnSizeChanged resets m_Theme,
+			// not on every paint; Group must be set or this line throws.
 			if (m_Theme != Group.Navigator.Theme) 
 			{
 				m_Theme = Group.Navigator.Theme;
@@ -185,8 +185,8 @@ namespace ObriRex.Navigator
 						groupRegion.Exclude(new Rectangle(this.Width-4,this.Height, 1,1));
 						groupRegion.Exclude(new Rectangle(this.Width-1,this.Height-2, 1,1));
 						groupRegion.Exclude(new Rectangle(this.Width-1,this.Height-3, 1,1));
-						// The region is kept for later paints until the theme changes or Dock
-						// resets m_Theme.
+						// The region is kept for later paints until the theme changes or Dock or
+						// a new size resets m_Theme.
 						Region = groupRegion;
 					} 
 					else 
@@ -195,6 +195,17 @@ namespace ObriRex.Navigator
 				else if (m_Theme == NavigatorTheme.WindowsXP) 
 					Region = new Region(new Rectangle(0,0, this.Width, this.Height));
 			}
+		}
+
+		/// <summary>
+		/// A region of the old size would clip the panel: it is dropped, and m_Theme is reset as
+		/// Dock does, so the next paint builds the region for the new size.
+		/// </summary>
+		protected override void OnSizeChanged(EventArgs e)
+		{
+			m_Theme = NavigatorTheme.Classic;
+			Region = null;
+			base.OnSizeChanged(e);
 		}
 
 		//-----------------------------------------------------------------------------

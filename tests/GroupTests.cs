@@ -24,6 +24,8 @@ namespace ObriRex.Navigator.Tests
 
 			Group mail = nav.Groups.Add("Mail");
 			var notes = new Group { Text = "Notes" };
+			// A group not yet in a navigator reads its text back.
+			Assert.Equal("Notes", notes.Text);
 			nav.Groups.AddRange(new[] { notes, new Group { Text = "Tasks" } });
 			nav.Groups.Insert(0, new Group { Text = "Calendar" });
 			Assert.Equal("Calendar,Mail,Notes,Tasks", Texts(nav));

@@ -263,6 +263,14 @@ namespace ObriRex.Navigator.Tests
 					Assert.False(panel.Region.IsVisible(0, panel.Height - 1, graphics));
 					Assert.True(panel.Region.IsVisible(10, panel.Height - 1, graphics));
 				}
+				// A grown panel gets its corners cut at its new bottom edge.
+				panel.Height += 20;
+				PaintPanel(panel).Dispose();
+				using (Graphics graphics = panel.CreateGraphics())
+				{
+					Assert.False(panel.Region.IsVisible(0, panel.Height - 1, graphics));
+					Assert.True(panel.Region.IsVisible(10, panel.Height - 1, graphics));
+				}
 			}
 		}
 
