@@ -85,6 +85,7 @@ namespace ObriRex.Navigator
             }
 
             oGraphics.Clip = oOldRegion;
+            oOldRegion.Dispose();
         }
 
         /// <summary>

@@ -760,7 +760,7 @@ namespace ObriRex.Navigator
             {
                 Pen oPen = new Pen(Color.Black, 1.0F);
                 oPen.DashStyle = DashStyle.Dot;
-                oGraphics.DrawRectangle(oPen, m_oNavigator.Width, 2, m_oNavigator.Width - 3, 31);
+                oGraphics.DrawRectangle(oPen, 1, 2, m_oNavigator.Width - 3, 31);
                 oPen.Dispose();
             }
 
@@ -1221,11 +1221,13 @@ namespace ObriRex.Navigator
 					// colour to the icon colour.
 					LinearGradientBrush oLinearBrush = new LinearGradientBrush(new Point(0, m_oNavigator.GroupSize), new Point(m_oNavigator.GroupSize, m_oNavigator.GroupSize), oItem.GetIconFadeColor(), m_oBrush.Color);
 					oGraphics.FillRectangle(oLinearBrush, nX + 1, nY + 1, m_oNavigator.GroupSize - 1, m_oNavigator.GroupSize - 1);
+					oLinearBrush.Dispose();
 				}
 				else
 				{
 					LinearGradientBrush oLinearBrush = new LinearGradientBrush(new Point(0, m_oNavigator.GroupSize), new Point(m_oNavigator.GroupSize, m_oNavigator.GroupSize), oItem.GetIconFadeColor(), m_oBrush.Color);
 					oGraphics.FillRectangle(oLinearBrush, nX, nY, m_oNavigator.GroupSize, m_oNavigator.GroupSize);
+					oLinearBrush.Dispose();
 				}
 			}
 
@@ -1236,11 +1238,13 @@ namespace ObriRex.Navigator
 					// The vertical gradient runs from the square's top to its bottom.
 					LinearGradientBrush oLinearBrush = new LinearGradientBrush(new Point(nX, nY), new Point(nX, nY + m_oNavigator.GroupSize), oItem.GetIconFadeColor(), m_oBrush.Color);
 					oGraphics.FillRectangle(oLinearBrush, nX + 1, nY + 1, m_oNavigator.GroupSize - 1, m_oNavigator.GroupSize - 1);
+					oLinearBrush.Dispose();
 				}
 				else
 				{
 					LinearGradientBrush oLinearBrush = new LinearGradientBrush(new Point(nX, nY), new Point(nX, nY + m_oNavigator.GroupSize), oItem.GetIconFadeColor(), m_oBrush.Color);
 					oGraphics.FillRectangle(oLinearBrush, nX, nY, m_oNavigator.GroupSize, m_oNavigator.GroupSize);
+					oLinearBrush.Dispose();
 				}
 			}
 
@@ -1420,35 +1424,8 @@ namespace ObriRex.Navigator
                 }
             }
 
-            string sText = oGroup.Text;
-
-            // Truncation estimates an average character width. For example, 240 pixels over 20
-            // characters at nX 0 with width 200 gives 55 pixels over; 55 / 12 = 4, plus 3 spare,
-            // removes 7 characters and leaves 13 + "...".
-            if (nX + nWidth > m_oNavigator.Width - 15)
-            {
-                // textwidth = received width
-                // sText.Length = received length
-
-                // XXXXX = textwidth / received length
-                float nCharWidth = oSizeF.Width / float.Parse(sText.Length.ToString());
-
-                // calculate how many characters it is to much
-                int removeCharacters = (int)((nX + nWidth - m_oNavigator.Width + 15) / nCharWidth) + 3;
-                // The clamps keep Substring from receiving a negative length when the text is
-                // shorter than the cut.
-                if (removeCharacters < 0)
-                    removeCharacters = 0;
-
-                int newLength = sText.Length - removeCharacters;
-                if (newLength < 0)
-                    newLength = 0;
-
-                sText = sText.Substring(0, newLength) + "...";
-            }
-
             // The caption is shifted right past the icon: image width + 4, capped at 28 for images
-            // 24 pixels or wider.
+            // 24 pixels or wider. The shift comes first, so the truncation counts from it.
             if (oGroup.Image != null)
             {
                 if (oGroup.Image.Width < 24)
@@ -1476,6 +1453,33 @@ namespace ObriRex.Navigator
                         }
                     }
                 }
+            }
+
+            string sText = oGroup.Text;
+
+            // Truncation estimates an average character width. For example, 240 pixels over 20
+            // characters at nX 0 with width 200 gives 55 pixels over; 55 / 12 = 4, plus 3 spare,
+            // removes 7 characters and leaves 13 + "...".
+            if (nX + nWidth > m_oNavigator.Width - 15)
+            {
+                // textwidth = received width
+                // sText.Length = received length
+
+                // XXXXX = textwidth / received length
+                float nCharWidth = oSizeF.Width / float.Parse(sText.Length.ToString());
+
+                // calculate how many characters it is to much
+                int removeCharacters = (int)((nX + nWidth - m_oNavigator.Width + 15) / nCharWidth) + 3;
+                // The clamps keep Substring from receiving a negative length when the text is
+                // shorter than the cut.
+                if (removeCharacters < 0)
+                    removeCharacters = 0;
+
+                int newLength = sText.Length - removeCharacters;
+                if (newLength < 0)
+                    newLength = 0;
+
+                sText = sText.Substring(0, newLength) + "...";
             }
 
             // Formatted text goes through the shared string drawer with no hotkey prefix.
@@ -1526,11 +1530,13 @@ namespace ObriRex.Navigator
 					{
 						LinearGradientBrush oLinearBrush = new LinearGradientBrush(new Point(nX + m_oNavigator.GroupSize, nY), new Point(m_oNavigator.Width + 1, nY + m_oNavigator.GroupSize), m_oBrush.Color, oGroup.GetBackFadeColor());
 						oGraphics.FillRectangle(oLinearBrush, nX + m_oNavigator.GroupSize, nY + 1, m_oNavigator.Width - m_oNavigator.GroupSize - 1, m_oNavigator.GroupSize - 1);
+						oLinearBrush.Dispose();
 					}
 					else
 					{
 						LinearGradientBrush oLinearBrush = new LinearGradientBrush(new Point(nX + m_oNavigator.GroupSize, nY), new Point(m_oNavigator.Width + 1, nY + m_oNavigator.GroupSize), m_oBrush.Color, oGroup.GetBackFadeColor());
 						oGraphics.FillRectangle(oLinearBrush, nX + m_oNavigator.GroupSize, nY, m_oNavigator.Width - m_oNavigator.GroupSize + 1, m_oNavigator.GroupSize);
+						oLinearBrush.Dispose();
 					}					
 				}
 
@@ -1540,11 +1546,13 @@ namespace ObriRex.Navigator
 					{
 						LinearGradientBrush oLinearBrush = new LinearGradientBrush(new Point(nX + m_oNavigator.GroupSize, nY), new Point(nX + m_oNavigator.GroupSize, nY + m_oNavigator.GroupSize), oGroup.GetBackFadeColor(), m_oBrush.Color);
 						oGraphics.FillRectangle(oLinearBrush, nX + m_oNavigator.GroupSize, nY + 1, m_oNavigator.Width - m_oNavigator.GroupSize - 1, m_oNavigator.GroupSize);		
+						oLinearBrush.Dispose();
 					}
 					else
 					{
 						LinearGradientBrush oLinearBrush = new LinearGradientBrush(new Point(nX + m_oNavigator.GroupSize, nY), new Point(nX + m_oNavigator.GroupSize, nY + m_oNavigator.GroupSize), oGroup.GetBackFadeColor(), m_oBrush.Color);
 						oGraphics.FillRectangle(oLinearBrush, nX + m_oNavigator.GroupSize, nY, m_oNavigator.Width - m_oNavigator.GroupSize + 1, m_oNavigator.GroupSize);						
+						oLinearBrush.Dispose();
 					}
 				}
 
@@ -1601,7 +1609,9 @@ namespace ObriRex.Navigator
 				// Draws a line along the bottom of the title shape in the fade colour.
 				Pen oFillPen = new Pen(oGroup.GetSelectedBackFadeColor());
 				oGraphics.DrawLine(oFillPen, m_oNavigator.Width - 1, 29, m_Theme1Selected2.Width - 1, 29);
-				oVistaBrush.Dispose();
+				oFillPen.Dispose();
+				oRegion.Dispose();
+				oShapePath.Dispose();
 			}
 
 			Font oFont = oGroup.GetFont();

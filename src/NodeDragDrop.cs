@@ -92,6 +92,7 @@ namespace ObriRex.Navigator
             }
 
             oGraphics.Clip = oOldRegion;
+            oOldRegion.Dispose();
         }
 
         /// <summary>

@@ -116,7 +116,7 @@ namespace ObriRex.Navigator
 			}
 
 			//Paint the top of the next node if its scrolls above the group bottom
-			if(nY > nMaxTop)
+			if(nY >= nMaxTop)
 			{
 				if(!oNode.Navigator.IsDesignMode)
 				{
@@ -307,6 +307,7 @@ namespace ObriRex.Navigator
 						m_oBrush.Color, oNode.GetSelectedBackFadeColor());
 
 					oGraphics.FillRectangle(oBrush, oNodeRect.X + 2, oNodeRect.Y - 1, Width - (oNodeRect.X + 5) - nRight, oNodeRect.Height - 2);
+					oBrush.Dispose();
 				}
 				if(oNode.GetSelectedFillStyle() == 
 					SelectedFillStyle.VerticalFading)
@@ -317,6 +318,7 @@ namespace ObriRex.Navigator
 						oNode.GetSelectedBackFadeColor(), m_oBrush.Color);
 
 					oGraphics.FillRectangle(oBrush, oNodeRect.X + 2, oNodeRect.Y - 1, Width - (oNodeRect.X + 5) - nRight, oNodeRect.Height - 2);
+					oBrush.Dispose();
 				}
 				// The dotted focus frame appears only while the navigator has the user focus.
 				if(oNode.Navigator.m_bUserFocus)
