@@ -42,6 +42,8 @@ namespace ObriRex.Navigator
 			int pos = 3;
 			if ( node == null )
 			{
+				// Nothing is hidden, so the leading button shows its arrow, not the chevrons.
+				m_Truncated = false;
 				OnPaintDropDown( node, pos + 1, e );
 				pos += 14;
 
@@ -359,6 +361,7 @@ namespace ObriRex.Navigator
 					else if ( m_HighlightRectType == HighlightRectType.Right )
 					{
 						ContextMenu menu = new ContextMenu();
+						m_MapItem2Node.Clear();
 						foreach ( Node n in grp.Nodes )
 						{
 							MenuItem item = menu.MenuItems.Add( n.Text );
@@ -369,6 +372,7 @@ namespace ObriRex.Navigator
                         m_GroupDropDown = true;
                         // Refresh paints now, so the open arrow is visible while the menu is up.
                         Refresh();
+						menu.Collapse += new EventHandler( menu_Collapse );
 						// Opens just below the arrow, which is the last 12 px of the area.
 						menu.Show( this, new Point( rect.Right - 12, Height ) );
 					}
@@ -404,6 +408,7 @@ namespace ObriRex.Navigator
                     
                     m_FirstDropDownOn = true;
                     Refresh();
+					menu.Collapse += new EventHandler( menu_Collapse );
 					menu.Show( this, m_MousePos );
 					break;
 				}
@@ -427,6 +432,7 @@ namespace ObriRex.Navigator
                     m_GroupDropDown = false;
 					m_DropDownNode = d;
 					Refresh();
+					menu2.Collapse += new EventHandler( menu_Collapse );
 					menu2.Show( this, new Point( rect.Right - 12, Height ) );
 				}
 				break;
@@ -535,6 +541,17 @@ namespace ObriRex.Navigator
 			}
 		}
 
+		/// <summary>
+		/// A menu closed with no entry picked returns all arrows to their closed state too.
+		/// </summary>
+		private void menu_Collapse( object sender, EventArgs e )
+		{
+			m_DropDownNode = null;
+			m_FirstDropDownOn = false;
+			m_GroupDropDown = false;
+			Invalidate();
+		}
+
 		// bump up the invalidate event from the style
 
 		private void m_Style_Invalidate( object sender, EventArgs e )
@@ -611,48 +628,48 @@ namespace ObriRex.Navigator
 			if ( m_HighlightRectType == HighlightRectType.Left )
 			{
 				AreaPainter.PaintRectangle( pevent.Graphics, 
-					m_HighlightRect.Left, 0, m_HighlightRect.Width - 14, Height,
+					m_HighlightRect.Left, 0, m_HighlightRect.Width - 12, Height,
 					AreaFillStyle.VistaFading, m_Style.SelectionColor, Color.White,
 					BorderStyle.None, Color.White );
 
 				AreaPainter.PaintRectangle( pevent.Graphics,
-					m_HighlightRect.Right - 14, 0, 14, Height,
+					m_HighlightRect.Right - 12, 0, 12, Height,
 					AreaFillStyle.VistaFading, Color.LightGray, Color.White,
 					BorderStyle.None, Color.White );
 
 				Pen pen = new Pen( m_Style.SelectionColor );
-				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, 0, m_HighlightRect.Right - 14, 0 );
+				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, 0, m_HighlightRect.Right - 12, 0 );
 				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, 0, m_HighlightRect.Left, Height );
-				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, Height - 1, m_HighlightRect.Right - 14, Height - 1 );
+				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, Height - 1, m_HighlightRect.Right - 12, Height - 1 );
 
 				pen.Color = Color.LightGray;
-				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, 0, m_HighlightRect.Right - 14, 0 );
+				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, 0, m_HighlightRect.Right - 12, 0 );
 				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, 0, m_HighlightRect.Right, Height );
-				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, Height - 1, m_HighlightRect.Right - 14, Height - 1 );
+				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, Height - 1, m_HighlightRect.Right - 12, Height - 1 );
 
 				pen.Dispose();
 			}
 			else if ( m_HighlightRectType == HighlightRectType.Right )
 			{
 				AreaPainter.PaintRectangle( pevent.Graphics, 
-					m_HighlightRect.Left, 0, m_HighlightRect.Width - 14, Height,
+					m_HighlightRect.Left, 0, m_HighlightRect.Width - 12, Height,
 					AreaFillStyle.VistaFading, Color.LightGray, Color.White,
 					BorderStyle.None, Color.White );
 
 				AreaPainter.PaintRectangle( pevent.Graphics,
-					m_HighlightRect.Right - 14, 0, 14, Height,
+					m_HighlightRect.Right - 12, 0, 12, Height,
 					AreaFillStyle.VistaFading, m_Style.SelectionColor, Color.White,
 					BorderStyle.None, Color.White );
 
 				Pen pen = new Pen( Color.LightGray );
-				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, 0, m_HighlightRect.Right - 14, 0 );
+				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, 0, m_HighlightRect.Right - 12, 0 );
 				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, 0, m_HighlightRect.Left, Height );
-				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, Height - 1, m_HighlightRect.Right - 14, Height - 1 );
+				pevent.Graphics.DrawLine( pen, m_HighlightRect.Left, Height - 1, m_HighlightRect.Right - 12, Height - 1 );
 
 				pen.Color = m_Style.SelectionColor;
-				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, 0, m_HighlightRect.Right - 14, 0 );
+				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, 0, m_HighlightRect.Right - 12, 0 );
 				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, 0, m_HighlightRect.Right, Height );
-				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, Height - 1, m_HighlightRect.Right - 14, Height - 1 );
+				pevent.Graphics.DrawLine( pen, m_HighlightRect.Right, Height - 1, m_HighlightRect.Right - 12, Height - 1 );
 
 				pen.Dispose();
 			}
