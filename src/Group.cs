@@ -326,7 +326,7 @@ namespace ObriRex.Navigator
 					}
 					else
 					{
-						Group gr=m_oNavigator.Groups[this.Index+1];
+						Group gr=m_oNavigator.GetGroupAt(this.Index+1);
 						Rectangle r=m_oNavigator.GetGroupRect(gr);
 						// For example, a next group header at Top 300 and a panel height of 120
 						// put the panel at 180.
@@ -407,7 +407,7 @@ namespace ObriRex.Navigator
 					}
 					else
 					{
-						Group gr=m_oNavigator.Groups[this.Index+1];
+						Group gr=m_oNavigator.GetGroupAt(this.Index+1);
 						nTop=m_oNavigator.GetGroupRect(gr).Top-Panel.Height;
 					}
 					Panel.Top=nTop;
@@ -515,7 +515,7 @@ namespace ObriRex.Navigator
 					}
 					else
 					{
-						Group gr=m_oNavigator.Groups[this.Index+1];
+						Group gr=m_oNavigator.GetGroupAt(this.Index+1);
 						Rectangle r=m_oNavigator.GetGroupRect(gr);
 						nTop=r.Top-Panel.Height;
 					}
@@ -592,7 +592,7 @@ namespace ObriRex.Navigator
 					}
 					else
 					{
-						Group gr=m_oNavigator.Groups[this.Index+1];
+						Group gr=m_oNavigator.GetGroupAt(this.Index+1);
 						nTop=m_oNavigator.GetGroupRect(gr).Top-Panel.Height;
 					}
 					Panel.Top=nTop;

@@ -99,10 +99,11 @@ namespace ObriRex.Navigator
         public int Add(Group value)
         {
             // Duplicates are found with List.Contains, which compares with Equals. In design mode
-            // the existing index is returned and nothing changes; at run time it throws.
+            // the existing index is returned and nothing changes; at run time, or with no
+            // navigator, it throws.
             if (List.Contains(value) == true)
             {
-				if (Navigator.IsDesignMode == true)
+				if (Navigator != null && Navigator.IsDesignMode == true)
 				{
 					return List.IndexOf(value);
 				}

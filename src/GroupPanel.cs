@@ -38,6 +38,8 @@ namespace ObriRex.Navigator
 			// Panels start hidden; the owning group is expected to show them.
 			Visible = false;
 			BackColor = Color.White;
+			// The anchor starts at its declared default, so an unserialized anchor is this one.
+			Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 		}
 
 		/// <summary>

@@ -1452,22 +1452,13 @@ namespace ObriRex.Navigator
 			set
 			{
 				// Colors change only on a transition. Switching to Classic, or leaving WindowsXP,
-				// copies the factory defaults back. Setting the same theme again leaves the colors
-				// untouched.
+				// copies the factory defaults back; entering Messenger then sets its own colors
+				// over them. Setting the same theme again leaves the colors untouched.
 				if((this.m_Theme != NavigatorTheme.WindowsXP) && (value == NavigatorTheme.WindowsXP))
 				{
 					this.Style.DefaultGroupStyle.ForeColor = Color.Gainsboro;
 					this.Style.DefaultGroupStyle.SelectedForeColor = Color.RoyalBlue;
 					this.Style.DefaultGroupStyle.HoverForeColor = Color.White;
-				}
-				else if((this.m_Theme != NavigatorTheme.Messenger) && (value == NavigatorTheme.Messenger))
-				{
-					this.Style.DefaultGroupStyle.SelectedBackColor = Color.White;
-					this.Style.DefaultGroupStyle.SelectedBackFadeColor = Color.LightBlue;
-					this.Style.DefaultGroupStyle.SelectedForeColor = Color.DarkOrange;
-					this.Style.DefaultGroupStyle.HoverBackFadeColor = Color.SkyBlue;
-					this.Style.DefaultGroupStyle.HoverForeColor = Color.DarkOrange;
-					this.Style.DefaultGroupStyle.HoverBackColor = Color.White;
 				}
 				else if((this.m_Theme == NavigatorTheme.WindowsXP) && (value != NavigatorTheme.WindowsXP))
 				{
@@ -1492,6 +1483,15 @@ namespace ObriRex.Navigator
 					this.Style.DefaultGroupStyle.BackFadeColor = NavigatorStyleFactory.GetInstance().GetDefaultGroupStyle().BackFadeColor;
 					this.Style.DefaultGroupStyle.SelectedBackColor = NavigatorStyleFactory.GetInstance().GetDefaultGroupStyle().SelectedBackColor;
 					this.Style.DefaultGroupStyle.SelectedBackFadeColor = NavigatorStyleFactory.GetInstance().GetDefaultGroupStyle().SelectedBackFadeColor;
+				}
+				if((this.m_Theme != NavigatorTheme.Messenger) && (value == NavigatorTheme.Messenger))
+				{
+					this.Style.DefaultGroupStyle.SelectedBackColor = Color.White;
+					this.Style.DefaultGroupStyle.SelectedBackFadeColor = Color.LightBlue;
+					this.Style.DefaultGroupStyle.SelectedForeColor = Color.DarkOrange;
+					this.Style.DefaultGroupStyle.HoverBackFadeColor = Color.SkyBlue;
+					this.Style.DefaultGroupStyle.HoverForeColor = Color.DarkOrange;
+					this.Style.DefaultGroupStyle.HoverBackColor = Color.White;
 				}
  
 				m_Theme = value;
@@ -1859,7 +1859,7 @@ namespace ObriRex.Navigator
 		/// Returns the group shown at a position: Group.Index is the position in text order when
 		/// Sorted, which can differ from the position in Groups.
 		/// </summary>
-		private Group GetGroupAt(int nIndex)
+		internal Group GetGroupAt(int nIndex)
 		{
 			foreach(Group oGroup in Groups)
 				if(oGroup.Index == nIndex)
@@ -2981,7 +2981,7 @@ namespace ObriRex.Navigator
 							return;
 	
 						if(oRectNext != null)
-							oGroupHeaderRectNext = (Rectangle)m_mapGroupToRect[Groups[oSelectedGroup.Index + 1]];
+							oGroupHeaderRectNext = (Rectangle)oRectNext;
 					}
 	
 					if(oGroupHeaderRectNext == Rectangle.Empty)
@@ -3250,7 +3250,7 @@ namespace ObriRex.Navigator
 							return;
 	
 						if(oRectNext != null)
-							oGroupHeaderRectNext = (Rectangle)m_mapGroupToRect[Groups[oSelectedGroup.Index + 1]];
+							oGroupHeaderRectNext = (Rectangle)oRectNext;
 					}
 
 					if(oGroupHeaderRectNext == Rectangle.Empty)
@@ -3693,7 +3693,7 @@ namespace ObriRex.Navigator
 			if(oGroup == null)
 				oGroup = this.SelectedGroup;
 			else
-				sPath = sPath.Remove(0, oGroup.Text.Length + 2 * PathSeparator.Length);
+				sPath = sPath.Remove(0, Math.Min(sPath.Length, oGroup.Text.Length + 2 * PathSeparator.Length));
 
 			string[] aNodes = GetNodesFromPath(sPath);
 
@@ -3773,7 +3773,7 @@ namespace ObriRex.Navigator
 				oGroup = this.SelectedGroup;
 			}
 			else
-				sPath = sPath.Remove(0, oGroup.Text.Length + 2 * PathSeparator.Length);
+				sPath = sPath.Remove(0, Math.Min(sPath.Length, oGroup.Text.Length + 2 * PathSeparator.Length));
 
 			string[] aNodes = GetNodesFromPath(sPath);
 			NodeCollection aCollect = oGroup.Nodes;
@@ -4070,7 +4070,11 @@ namespace ObriRex.Navigator
 			if(sPath.IndexOf(PathSeparator) != 0)
 				return null;
 
+			// A path naming only the group ("\Mail") ends with the group name; the callers then
+			// take it as "\Mail\".
 			int nGroupEndIndex = sPath.IndexOf(PathSeparator, 1);
+			if(nGroupEndIndex == -1)
+				nGroupEndIndex = sPath.Length;
 
 			return sPath.Substring(PathSeparator.Length, nGroupEndIndex - PathSeparator.Length);
 		}
@@ -4135,13 +4139,14 @@ namespace ObriRex.Navigator
 		{
 			Group oGroup = group;
 			Rectangle oGroupHeaderRectNext = Rectangle.Empty;
-			if(oGroup == Groups[Groups.Count-1])
+			// Index is the position shown, so the last and the next group are found by it.
+			if(oGroup.Index == Groups.Count-1)
 				oGroupHeaderRectNext = new Rectangle(0, Height - 1, Width, 1);
 			else
 			{
-				object oRect = m_mapGroupToRect[Groups[oGroup.Index+1]];
+				object oRect = m_mapGroupToRect[GetGroupAt(oGroup.Index+1)];
 				if(oRect != null)
-					oGroupHeaderRectNext = (Rectangle)m_mapGroupToRect[Groups[oGroup.Index+1]];
+					oGroupHeaderRectNext = (Rectangle)oRect;
 			}
 			// The space between the selected header and the next header, less 2 px. The last group
 			// uses the control's bottom edge.
@@ -4225,12 +4230,9 @@ namespace ObriRex.Navigator
 					break;
 				}
 
-				if(m_mapScrollPos.Contains(m_oSelectedGroup))
-					m_mapScrollPos.Remove(m_oSelectedGroup);
-				m_mapScrollPos.Add(m_oSelectedGroup, nScrollPos);
-				Invalidate();
-				// The loop runs on a worker thread and only calls Invalidate, pausing 300 ms
-				// between steps.
+				// The loop runs on a worker thread: each step is stored and painted on the UI
+				// thread, as a scroll bar move is, pausing 300 ms between steps.
+				BeginInvoke(new ScrollEventHandler(OnScrollItems), new object[]{this, new ScrollEventArgs(ScrollEventType.ThumbPosition, -nScrollPos)});
 				Thread.Sleep(300);
 			}
 		}
@@ -4257,16 +4259,15 @@ namespace ObriRex.Navigator
 					break;
 				}
 
+				// The top is stored before the loop ends, so an offset between two steps reaches it.
 				if(nScrollPos > 0)
 				{
 					nScrollPos = 0;
+					BeginInvoke(new ScrollEventHandler(OnScrollItems), new object[]{this, new ScrollEventArgs(ScrollEventType.ThumbPosition, 0)});
 					break;
 				}
 
-				if(m_mapScrollPos.Contains(m_oSelectedGroup))
-					m_mapScrollPos.Remove(m_oSelectedGroup);
-				m_mapScrollPos.Add(m_oSelectedGroup, nScrollPos);
-				Invalidate();
+				BeginInvoke(new ScrollEventHandler(OnScrollItems), new object[]{this, new ScrollEventArgs(ScrollEventType.ThumbPosition, -nScrollPos)});
 				Thread.Sleep(300);
 			}
 		}
@@ -4298,9 +4299,10 @@ namespace ObriRex.Navigator
 					if(!TooltipNode.TextTruncated)
 						return;
 
-			// System.Timers.Timer fires on a thread-pool thread. The handler therefore marshals
-			// the coordinate conversions through Invoke.
+			// The timer raises Elapsed on the UI thread, through the navigator, so the handler's
+			// hit tests do not race with painting, which refills the maps.
 			m_TooltipTimer = new System.Timers.Timer(600);
+			m_TooltipTimer.SynchronizingObject = this;
 			m_TooltipTimer.Elapsed +=new ElapsedEventHandler(OnTooltipTimer);
 			m_TooltipTimer.Enabled = true;
 		}
@@ -4368,6 +4370,20 @@ namespace ObriRex.Navigator
 				m_mapGroupToRect.Clear(); m_mapItemBoxToRect.Clear(); m_mapNodeKey.Clear();
 				m_mapRectToGroup.Clear(); m_mapRectToItemBox.Clear(); m_mapRectToSubItem.Clear();
 				m_mapScrollPos.Clear(); m_mapSubItemToRect.Clear();
+				// The tooltip timer, the tooltip, the pen and the worker threads go with the
+				// control, so none of them works on it once it is disposed.
+				if(disposing)
+				{
+					if(m_TooltipTimer != null)
+						m_TooltipTimer.Dispose();
+					m_Tooltip.Hide();
+					m_Tooltip.DestroyHandle();
+					m_oPen.Dispose();
+					if(m_oFlashThread != null)
+						m_oFlashThread.Abort();
+					if(m_oDragScrollThread != null)
+						m_oDragScrollThread.Abort();
+				}
 				base.Dispose(disposing);
 			}
 			catch(Exception exc)

@@ -11,8 +11,8 @@ namespace ObriRex.Navigator
 	/// colours of a NodeTooltipStyle, hidden after the pop delay.
 	/// </summary>
 	/// <remarks>
-	/// Show is called from a System.Timers thread-pool thread, where a window would get no
-	/// messages. The window is therefore created, shown, timed and destroyed on the UI thread,
+	/// Show may be called from any thread, and a window made on a thread-pool thread would get
+	/// no messages. The window is therefore created, shown, timed and destroyed on the UI thread,
 	/// through a hidden control made by the first instance built on a UI thread (the Navigator's
 	/// field initializer). The window is a Form, because Mono's windowing accepts no bare
 	/// NativeWindow as a top-level window.
