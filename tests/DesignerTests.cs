@@ -194,6 +194,13 @@ namespace ObriRex.Navigator.Tests
 				oHost.Verb(oNavigator, "Add node");
 				Assert.Empty(oNode1.Nodes);
 				Assert.Single(oGroup2.Nodes);
+				// Nor does Delete Node then delete the node picked before; the group is picked with
+				// the scroll bar up, as a paint puts it when the nodes overflow.
+				oHost.SetSelectedComponents(new object[] { oNode1 });
+				oNavigator.Controls.Add(oNavigator.m_oScrollBar);
+				oHost.SetSelectedComponents(new object[] { oGroup2 });
+				oHost.Verb(oNavigator, "Delete node");
+				Assert.True(oHost.Contains("Node1"));
 
 				// A node clicked in the navigator after the form was selected can be deleted.
 				oHost.SetSelectedComponents(new object[] { oHost.Host.RootComponent });
@@ -339,8 +346,18 @@ namespace ObriRex.Navigator.Tests
 				Paint(oNavigator);
 
 				// Classic with a solid border: right of the header icons, from the header down to
-				// the navigator's last line, anchored on every side.
+				// the navigator's last line, anchored on every side. The host hears of each change
+				// while the panel still has its old bounds and anchor, as undo needs.
+				Rectangle oOld = oPanel.Bounds, oAtChanging = Rectangle.Empty;
+				AnchorStyles eAtChanging = AnchorStyles.None;
+				((IComponentChangeService)oHost.GetService(typeof(IComponentChangeService))).ComponentChanging += delegate(object o, ComponentChangingEventArgs e)
+				{
+					oAtChanging = oPanel.Bounds;
+					eAtChanging = oPanel.Anchor;
+				};
 				oHost.Verb(oPanel, "Fit Panel");
+				Assert.Equal(oOld, oAtChanging);
+				Assert.Equal(AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right, eAtChanging);
 				Rectangle oHeader = oNavigator.GetGroupRect(oGroup);
 				Assert.Equal(new Rectangle(oNavigator.GroupSize + 1, oHeader.Bottom, oNavigator.Width - 1 - oNavigator.GroupSize, oNavigator.Height - 1 - oHeader.Bottom), oPanel.Bounds);
 				Assert.Equal(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right, oPanel.Anchor);
@@ -349,6 +366,41 @@ namespace ObriRex.Navigator.Tests
 				oNavigator.Theme = NavigatorTheme.Messenger;
 				oHost.Verb(oPanel, "Fit Panel");
 				Assert.Equal(new Rectangle(31, 26, oNavigator.Width - 32, oNavigator.Height - 28), oPanel.Bounds);
+			}
+		}
+
+		[Fact]
+		public void ADeletedNavigatorsDesignerLeavesTheNextOneAlone()
+		{
+			using (DesignHost oHost = new DesignHost())
+			{
+				// The navigator is deleted and a new one dropped; a click on its collapsed node
+				// selects it and expands nothing.
+				oHost.Host.DestroyComponent(oHost.Navigator);
+				Navigator oNavigator = (Navigator)oHost.Host.CreateComponent(typeof(Navigator), "navigator2");
+				((Control)oHost.Host.RootComponent).Controls.Add(oNavigator);
+				oHost.Verb(oNavigator, "Add Group");
+				oHost.Verb(oNavigator, "Add node");
+				oHost.Verb(oNavigator, "Add node");
+				Node oNode = oNavigator.Groups[0].Nodes[0];
+				oNode.Collapse();
+				Paint(oNavigator);
+				Rectangle oRect = oNavigator.GetNodeRect(oNode);
+				Send(oNavigator, WM_LBUTTONDOWN, oRect.X + 5, oRect.Y + 5, MK_LBUTTON);
+				Assert.Same(oNode, oHost.PrimarySelection);
+				Assert.False(oNode.IsExpanded);
+			}
+		}
+
+		[Fact]
+		public void DroppingTextFromAnotherApplicationAddsNothing()
+		{
+			using (DesignHost oHost = new DesignHost())
+			{
+				// Text is no designer data: the drop adds nothing and throws nothing at the host.
+				DragEventArgs oDrop = new DragEventArgs(new DataObject("some text"), 0, 100, 120, DragDropEffects.Copy, DragDropEffects.Copy);
+				typeof(ControlDesigner).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(DragEventArgs) }, null).Invoke(oHost.Designer, new object[] { oDrop });
+				Assert.Empty(oHost.Navigator.Groups);
 			}
 		}
 

@@ -44,6 +44,35 @@ namespace ObriRex.Navigator.Design
 		public void OnFitPanel(object sender, EventArgs e)
 		{
 			Navigator Nav = m_Panel.Parent as Navigator;
+			// Each property is announced as changing before the panel is touched, so the designer
+			// records the old bounds and anchor for undo. If the host refuses a change (a file
+			// that cannot be checked out, for example), the panel is left as it is.
+			try
+			{
+				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Left"]);
+			}
+			catch{ return; }
+			try
+			{
+				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Width"]);
+			}
+			catch{ return; }
+			try
+			{
+				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Top"]);
+			}
+			catch{ return; }
+			try
+			{
+				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Height"]);
+			}
+			catch{ return; }
+			try
+			{
+				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Anchor"]);
+			}
+			catch{ return; }
+
 			if(Nav.Theme == NavigatorTheme.WindowsXP)
 			{
 				m_Panel.Left = 1;
@@ -89,14 +118,9 @@ namespace ObriRex.Navigator.Design
 			// margins when the navigator is resized.
 			m_Panel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 				
-			// Each property is announced as changing, then changed, so the designer records the
-			// new bounds and anchor and serializes them. Old and new values are passed as null,
-			// and any failure is swallowed so the remaining notices still go out.
-			try
-			{
-				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Left"]);
-			}
-			catch{}
+			// Each property is then announced as changed, so the designer records the new bounds
+			// and anchor and serializes them. Old and new values are passed as null, and any
+			// failure is swallowed so the remaining notices still go out.
 			try
 			{
 				RaiseComponentChanged(TypeDescriptor.GetProperties(typeof(GroupPanel))["Left"] , null , null );
@@ -105,20 +129,10 @@ namespace ObriRex.Navigator.Design
 
 			try
 			{
-				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Width"]);
-			}
-			catch{}
-			try
-			{
 				RaiseComponentChanged(TypeDescriptor.GetProperties(typeof(GroupPanel))["Width"] , null , null );
 			}
 			catch{}
 				
-			try
-			{
-				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Top"]);
-			}
-			catch{}
 			try
 			{
 				RaiseComponentChanged(TypeDescriptor.GetProperties(typeof(GroupPanel))["Top"] , null , null );
@@ -127,20 +141,10 @@ namespace ObriRex.Navigator.Design
 				
 			try
 			{
-				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Height"]);
-			}
-			catch{}
-			try
-			{
 				RaiseComponentChanged(TypeDescriptor.GetProperties(typeof(GroupPanel))["Height"] , null , null );
 			}
 			catch{}
 			
-			try
-			{
-				RaiseComponentChanging(TypeDescriptor.GetProperties(typeof(GroupPanel))["Anchor"]);
-			}
-			catch{}
 			try
 			{
 				RaiseComponentChanged(TypeDescriptor.GetProperties(typeof(GroupPanel))["Anchor"] , null , null );

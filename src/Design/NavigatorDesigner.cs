@@ -202,8 +202,9 @@ namespace ObriRex.Navigator.Design
 					m_oMenuService.AddCommand(m_oOldCmdPaste);
 				}
 				catch{}
-				// Unhooks the component-change handlers attached in Initialize, so a disposed
-				// designer stops reacting to adds and removes.
+				// Unhooks the selection and component-change handlers attached in Initialize, so
+				// a disposed designer stops reacting to selections, adds and removes.
+				m_oSelectionService.SelectionChanged -= new EventHandler(OnSelectionServiceChanged);
 				m_oComponentChangeService.ComponentAdded -= m_oComponentAddedHandler;
 				m_oComponentChangeService.ComponentRemoving -= m_oComponentRemovingHandler;
 				m_oComponentChangeService.ComponentRemoved -= m_oComponentRemovedHandler;
@@ -1669,12 +1670,13 @@ namespace ObriRex.Navigator.Design
 				return;
 			}
 
-			// A group or node in the new selection takes over the navigator's design selection and
-			// is scrolled into view.
+			// A group or node in the new selection takes over the navigator's design selection; a
+			// node is scrolled into view.
 			if (selectedComponents.Count > 0 && FindAndSelectComponent(selectedComponents))
 			{
 				// component found in navigator, return
-				m_oNavigator.SetNodeScrollVisible(m_oSelectedNode, true);
+				if (m_oSelectedNode != null)
+					m_oNavigator.SetNodeScrollVisible(m_oSelectedNode, true);
 				return;
 			}
 			
@@ -3452,9 +3454,9 @@ namespace ObriRex.Navigator.Design
 				Object data = de.Data.GetData(itemFormat);
 				if (data != null) 
 				{
-					ICollection clonedComponents = m_oDesignerSerializationService.Deserialize(data);
 					try 
 					{
+						ICollection clonedComponents = m_oDesignerSerializationService.Deserialize(data);
 						foreach (Object o in clonedComponents) 
 						{
 							if (o is TreeView)
