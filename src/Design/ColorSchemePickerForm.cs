@@ -1199,6 +1199,7 @@ namespace ObriRex.Navigator.Design
 		/// </summary>
 		protected override void OnVisibleChanged(System.EventArgs e)
 		{
+			base.OnVisibleChanged(e);
 			m_oNavigator.Refresh();
 		}
 

@@ -634,10 +634,10 @@ namespace ObriRex.Navigator.Design
 				if (m_oNavigator.Theme == NavigatorTheme.Messenger)
 				{
 					// In the Messenger theme, a point right of x=31 and above y=26 in client
-					// coordinates counts as the header strip of the selected group. It opens the
-					// group menu even though no group is hit there.
+					// coordinates counts as the header strip of the selected group, when there is
+					// one. It opens the group menu even though no group is hit there.
 					Point oPoint = m_oNavigator.PointToClient(new Point(x,y));
-					if (oPoint.X > 31 && oPoint.X < m_oNavigator.Width && oPoint.Y > 0 && oPoint.Y < 26)
+					if (oPoint.X > 31 && oPoint.X < m_oNavigator.Width && oPoint.Y > 0 && oPoint.Y < 26 && m_oNavigator.SelectedGroup != null)
 					{
 						m_oNavigator.ClearNodeSelection();
 						m_oNavigator.ClearDesignSelection();
@@ -814,9 +814,12 @@ namespace ObriRex.Navigator.Design
 				bool bLButtonDown = ((m.WParam.ToInt32() & MK_LBUTTON) != 0);
 
 				// process mouse wheel message always now
-				// forward to scroll always
+				// forward to scroll always, and only here: the switch's default would forward it again
 				if (m.Msg == WM_MOUSEWHEEL)
+				{
 					base.WndProc (ref m);
+					return;
+				}
 
 				switch(m.Msg) 
 				{
@@ -2629,8 +2632,8 @@ namespace ObriRex.Navigator.Design
 
 					case "About Navigator...":
 						m_oActionMenuNavigator.Hide();
-						AboutBox oAboutBox = new AboutBox();
-						oAboutBox.ShowDialog();
+						using (AboutBox oAboutBox = new AboutBox())
+							oAboutBox.ShowDialog();
 						break;
 
 					case "Copy":
