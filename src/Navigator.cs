@@ -2555,7 +2555,7 @@ namespace ObriRex.Navigator
 		/// <summary>
 		/// Stores the scroll position of the selected group when the scroll bar is moved.
 		/// </summary>
-		private void OnScrollItems(object sender, ScrollEventArgs e)
+		internal void OnScrollItems(object sender, ScrollEventArgs e)
 		{
 			if(m_oSelectedGroup == null)
 				return;

@@ -2718,8 +2718,8 @@ namespace ObriRex.Navigator.Design
 		{
 			while(true)
 			{
-				// force navigator invalidation
-				m_oNavigator.Invalidate();
+				// force navigator invalidation, on the UI thread
+				m_oNavigator.BeginInvoke(new MethodInvoker(m_oNavigator.Invalidate));
 
 				// compute new scroll pos
 				int nScrollPos = m_oNavigator.m_oScrollBar.Value;
@@ -2748,11 +2748,9 @@ namespace ObriRex.Navigator.Design
 					break;
 				}
 
-				// set new pos relative to hashtable, not to scroll bar !!
-				if (m_oNavigator.m_mapScrollPos.Contains(m_oSelectedGroup))
-					m_oNavigator.m_mapScrollPos.Remove(m_oSelectedGroup);
-				m_oNavigator.m_mapScrollPos.Add(m_oSelectedGroup, nScrollPos);
-				m_oNavigator.Invalidate();
+				// set new pos relative to hashtable, not to scroll bar !! It is stored and painted
+				// on the UI thread, as a scroll bar move is, for the navigator's selected group.
+				m_oNavigator.BeginInvoke(new ScrollEventHandler(m_oNavigator.OnScrollItems), new object[]{m_oNavigator, new ScrollEventArgs(ScrollEventType.ThumbPosition, -nScrollPos)});
 
 				// wait for some time
 				Thread.Sleep(150);
@@ -2764,8 +2762,8 @@ namespace ObriRex.Navigator.Design
 		{
 			while(true)
 			{
-				// force navigator invalidation
-				m_oNavigator.Invalidate();
+				// force navigator invalidation, on the UI thread
+				m_oNavigator.BeginInvoke(new MethodInvoker(m_oNavigator.Invalidate));
 
 				// compute new scroll pos
 				int nScrollPos = m_oNavigator.m_oScrollBar.Value;
@@ -2777,7 +2775,7 @@ namespace ObriRex.Navigator.Design
 				nScrollPos += m_oNavigator.m_oScrollBar.SmallChange;
 
 				// Scrolling up stops below -m_nGroupScrollSize or above 0. The offset stays in
-				// [-m_nGroupScrollSize, 0].
+				// [-m_nGroupScrollSize, 0], and the top is stored before the loop ends.
 				if (nScrollPos < -m_oNavigator.m_nGroupScrollSize)
 				{
 					// overscrolled
@@ -2788,14 +2786,13 @@ namespace ObriRex.Navigator.Design
 				if (nScrollPos > 0)
 				{
 					nScrollPos = 0;
+					m_oNavigator.BeginInvoke(new ScrollEventHandler(m_oNavigator.OnScrollItems), new object[]{m_oNavigator, new ScrollEventArgs(ScrollEventType.ThumbPosition, 0)});
 					break;
 				}
 
-				// set new pos relative to hashtable, not to scroll bar !!
-				if (m_oNavigator.m_mapScrollPos.Contains(m_oSelectedGroup))
-					m_oNavigator.m_mapScrollPos.Remove(m_oSelectedGroup);
-				m_oNavigator.m_mapScrollPos.Add(m_oSelectedGroup, nScrollPos);
-				m_oNavigator.Invalidate();
+				// set new pos relative to hashtable, not to scroll bar !! It is stored and painted
+				// on the UI thread, as a scroll bar move is, for the navigator's selected group.
+				m_oNavigator.BeginInvoke(new ScrollEventHandler(m_oNavigator.OnScrollItems), new object[]{m_oNavigator, new ScrollEventArgs(ScrollEventType.ThumbPosition, -nScrollPos)});
 
 				// wait for some time
 				Thread.Sleep(150);
