@@ -152,6 +152,7 @@ namespace ObriRex.Navigator
 				designModePen.DashStyle = DashStyle.Dot;
 				pe.Graphics.DrawRectangle(designModePen, 0, 0, this.Width -1, this.Height -1);
 				pe.Graphics.DrawRectangle(designModePen, 1, 1, this.Width -3, this.Height -3);
+				designModePen.Dispose();
 			}
 			// The region is rebuilt only when the theme changes or OnSizeChanged resets m_Theme,
 			// not on every paint; Group must be set or this line throws.
