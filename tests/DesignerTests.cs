@@ -12,9 +12,9 @@ using Xunit;
 namespace ObriRex.Navigator.Tests
 {
 	/// <summary>
-	/// Jobs 13, 14 and 16: the Navigator's designer, GroupPanelDesigner's Fit Panel verb and the
+	/// The Navigator's designer, GroupPanelDesigner's Fit Panel verb and the
 	/// colour scheme picker, hosted on a Mono DesignSurface. The navigator is behind the licence
-	/// gate, so where a job needs the hit-test maps the groups are painted on a bitmap first, as
+	/// gate, so where a test needs the hit-test maps the groups are painted on a bitmap first, as
 	/// a paint between two mouse messages would.
 	/// </summary>
 	public class DesignerTests

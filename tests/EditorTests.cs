@@ -9,7 +9,7 @@ using Xunit;
 namespace ObriRex.Navigator.Tests
 {
 	/// <summary>
-	/// Job 15: the property editors, reached as the property grid reaches them, through the
+	/// The property editors, reached as the property grid reaches them, through the
 	/// properties' TypeConverter and Editor attributes.
 	/// </summary>
 	public class EditorTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace ObriRex.Navigator.Tests
 {
 	/// <summary>
-	/// Job 8: Flash of a node. The flash runs on a thread of its own for about 2.5 seconds.
+	/// Flash of a node. The flash runs on a thread of its own for about 2.5 seconds.
 	/// </summary>
 	public class FlashTests
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ObriRex.Navigator.Tests
 {
-	// Job 1: groups added, inserted, removed, cleared, moved and sorted, with their events.
+	// Groups added, inserted, removed, cleared, moved and sorted, with their events.
 	public class GroupTests
 	{
 		static string Texts(Navigator nav)

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ObriRex.Navigator.Tests
 {
-	// Job 5: Left/Right collapse and expand the selected node, Tab/Shift+Tab change group.
+	// Left/Right collapse and expand the selected node, Tab/Shift+Tab change group.
 	public class KeyboardTests
 	{
 		static bool Press(Navigator nav, Keys keys)

@@ -10,7 +10,7 @@ using Xunit;
 namespace ObriRex.Navigator.Tests
 {
 	/// <summary>
-	/// Job 12: the licence check stays in force. The provider refuses, the evaluation record is
+	/// The licence check stays in force. The provider refuses, the evaluation record is
 	/// kept, and every Navigator ends in "evaluation ended", so it paints nothing. Nothing here
 	/// sets or passes the check; it is only observed.
 	/// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ObriRex.Navigator.Tests
 {
-	// Job 2: the node tree under groups and nodes; adds, removes, moves and sorting with events.
+	// The node tree under groups and nodes; adds, removes, moves and sorting with events.
 	public class NodeTreeTests
 	{
 		static string Texts(NodeCollection nodes)

@@ -9,7 +9,7 @@ using Xunit;
 namespace ObriRex.Navigator.Tests
 {
 	/// <summary>
-	/// Jobs 7, 9 and 10, from behind the licence gate: OnPaint of a new Navigator returns before
+	/// From behind the licence gate: OnPaint of a new Navigator returns before
 	/// painting, so the groups are painted by GroupPainter (which calls NodePainter) on a bitmap,
 	/// as PaintGroups would, and the hit-test maps that fills feed the panels and the mouse.
 	/// </summary>
@@ -85,7 +85,7 @@ namespace ObriRex.Navigator.Tests
 			return n;
 		}
 
-		#region Job 7: group panels
+		#region Group panels
 
 		[Fact]
 		public void AddAndRemovePanel()
@@ -276,7 +276,7 @@ namespace ObriRex.Navigator.Tests
 
 		#endregion
 
-		#region Job 9: painting
+		#region Painting
 
 		[Fact]
 		public void PainterDrawsGroupsAndNodesAndFillsTheMaps()
@@ -531,7 +531,7 @@ namespace ObriRex.Navigator.Tests
 
 		#endregion
 
-		#region Job 10: mouse
+		#region Mouse
 
 		/// <summary>
 		/// Calls a mouse handler of the control, as the window's message does.

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ObriRex.Navigator.Tests
 {
-	// Job 3: paths, keys and tags.
+	// Paths, keys and tags.
 	public class PathKeyTagTests
 	{
 		[Fact]

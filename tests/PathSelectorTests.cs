@@ -8,7 +8,7 @@ using Xunit;
 namespace ObriRex.Navigator.Tests
 {
 	/// <summary>
-	/// Job 11: NavigatorPathSelector paints the selected path, and its drop-downs select a group or
+	/// NavigatorPathSelector paints the selected path, and its drop-downs select a group or
 	/// a node. The selector is not behind the licence gate, so it is painted and clicked as such.
 	/// </summary>
 	public class PathSelectorTests

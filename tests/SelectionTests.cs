@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ObriRex.Navigator.Tests
 {
-	// Job 4: selection and expansion of groups and nodes, with Before (cancellable) and After events.
+	// Selection and expansion of groups and nodes, with Before (cancellable) and After events.
 	public class SelectionTests
 	{
 		// Mail: Inbox > Work > Urgent, Inbox > Home; Notes: Ideas

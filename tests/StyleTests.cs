@@ -8,7 +8,7 @@ using Xunit;
 namespace ObriRex.Navigator.Tests
 {
 	/// <summary>
-	/// Job 6: a node's style from Default/Group/Parent/Local, ApplyStyle, Theme switches and the
+	/// A node's style from Default/Group/Parent/Local, ApplyStyle, Theme switches and the
 	/// factory colours they restore, each scheme a new object with its own colours.
 	/// </summary>
 	public class StyleTests
