@@ -1743,10 +1743,10 @@ namespace ObriRex.Navigator
 					if(keyData == Keys.Up)
 					{
 						oSelectedNode = m_oSelectedGroup.Nodes[m_oSelectedGroup.Nodes.Count-1];
-						oSelectedNode = (Node)m_oSelectedGroup.GetNodeByOrder(oSelectedNode.GetMaxSubNodeOrder());
+						oSelectedNode = m_oSelectedGroup.GetNodeByOrder(oSelectedNode.GetMaxSubNodeOrder());
 					}
 					else
-						oSelectedNode = (Node)m_oSelectedGroup.Nodes[0];
+						oSelectedNode = m_oSelectedGroup.Nodes[0];
 					oSelectedNode.Select();
 					oSelectedNode.Draw();
 					return true;
@@ -1761,7 +1761,7 @@ namespace ObriRex.Navigator
 				if(nSelectedNodeOrder < 0)
 					return true;
 
-				Node oNextNode = (Node)m_oSelectedGroup.GetNodeByOrder(nSelectedNodeOrder);
+				Node oNextNode = m_oSelectedGroup.GetNodeByOrder(nSelectedNodeOrder);
 				if(oNextNode == null)
 					return true;
 
@@ -2343,9 +2343,9 @@ namespace ObriRex.Navigator
 				// Edge zones for auto-scroll. For example, Height 300, 5 groups, the selected
 				// group at order 1 and GroupSize 26 leave 3 headers below it. nOutlookHeight is
 				// then 300 - 78 = 222, and the bottom zone is y 213..221.
-				int nVisibleGroupCount = Groups.Count - m_oSelectedGroup.GroupOrder - 1;
+				int nGroupsBelowSelected = Groups.Count - m_oSelectedGroup.GroupOrder - 1;
 				int nGroupHeadersBottom = m_oSelectedGroup.GroupOrder * (int)Style.GroupSize;
-				int nOutlookHeight = Height - ((int)Style.GroupSize * nVisibleGroupCount);
+				int nOutlookHeight = Height - ((int)Style.GroupSize * nGroupsBelowSelected);
 				// Within 10 px above the bottom of the item area, scrolling goes down. Just under
 				// the selected header (GroupSize + 10 px), it goes up. The running flags stop a
 				// new thread from starting on every DragOver.
@@ -2483,9 +2483,6 @@ namespace ObriRex.Navigator
 					if(Groups.Count > 0)
 					{
 						m_oSelectedGroup = Groups[0];
-						System.ComponentModel.CancelEventArgs e
-							= new CancelEventArgs(false);
-						e.Cancel = false;
 						if(!Groups[0].IsSelected)
 							Groups[0].Select();
 						if(IsDesignMode)
@@ -2845,7 +2842,7 @@ namespace ObriRex.Navigator
 			{
 				string sAdd = "Please, use right click mouse to add groups and nodes.";
 				SizeF oSize = oGraphics.MeasureString(sAdd, this.Font);
-				oGraphics.DrawString(sAdd, this.Font, Brushes.Gray, new Rectangle(GroupSize+1, (int)((double)Height/(double)2.0)-(int)((double)oSize.Height/(double)2.0), Width-GroupSize-1, (int)((double)Height/(double)2.0)), new StringFormat());
+				oGraphics.DrawString(sAdd, this.Font, Brushes.Gray, new Rectangle(GroupSize+1, (int)((double)Height/2.0)-(int)((double)oSize.Height/2.0), Width-GroupSize-1, (int)((double)Height/2.0)), new StringFormat());
 				return;
 			}
 			try
@@ -3123,8 +3120,7 @@ namespace ObriRex.Navigator
 	
 						if(oRectNext != null)
 						{
-							int nSpacing = 1;
-							oGroupHeaderRectNext = (Rectangle)m_mapGroupToRect[Groups[oSelectedGroup.Index + nSpacing]];
+							oGroupHeaderRectNext = (Rectangle)m_mapGroupToRect[Groups[oSelectedGroup.Index + 1]];
 						}
 					}
 	
@@ -3902,8 +3898,8 @@ namespace ObriRex.Navigator
 			int nNodeOrderIndex = 0;
 			// Node order numbers are assigned depth-first over the selected group's sorted nodes.
 			// Arrow keys step through these numbers.
-			Node[] nSortedNodes = this.SelectedGroup.Nodes.GetNodesCollectionSorted();
-			foreach(Node oNode in nSortedNodes)
+			Node[] aSortedNodes = this.SelectedGroup.Nodes.GetNodesCollectionSorted();
+			foreach(Node oNode in aSortedNodes)
 				oNode.RecalcNodeOrder(ref nNodeOrderIndex);
 		}
 
@@ -3962,9 +3958,8 @@ namespace ObriRex.Navigator
 				{
 					// Automatic scroll to the node scrollbar position
 					int nItemPos = oItemRect.Top-nScrollPos;
-					int nItemHeight = m_nGroupDrawingSize;
 					if(nItemPos >= m_nGroupDrawingSize)
-						nScrollPos = -(nItemPos - (int)((float)nItemHeight/(float)2.0) - oNode.Group.Index * GroupSize);
+						nScrollPos = -(nItemPos - (int)((float)m_nGroupDrawingSize/(float)2.0) - oNode.Group.Index * GroupSize);
 					else
 						nScrollPos = 0;
 								
@@ -4135,9 +4130,8 @@ namespace ObriRex.Navigator
 		/// <summary>
 		/// Gets the drawing height of spacing under expanded Group.
 		/// </summary>
-		internal int GetGroupDrawingHeight(Group group)
+		internal int GetGroupDrawingHeight(Group oGroup)
 		{
-			Group oGroup = group;
 			Rectangle oGroupHeaderRectNext = Rectangle.Empty;
 			// Index is the position shown, so the last and the next group are found by it.
 			if(oGroup.Index == Groups.Count-1)
@@ -4158,8 +4152,8 @@ namespace ObriRex.Navigator
 		/// </summary>
 		internal void ClearDesignHighlight()
 		{
-			foreach(Group Group in Groups)
-				Group.ClearDesignHighlight();
+			foreach(Group oGroup in Groups)
+				oGroup.ClearDesignHighlight();
 		}
 
 		/// <summary>
@@ -4167,8 +4161,8 @@ namespace ObriRex.Navigator
 		/// </summary>
 		internal void ClearDesignSelection()
 		{
-			foreach(Group Group in Groups)
-				Group.ClearDesignSelection();
+			foreach(Group oGroup in Groups)
+				oGroup.ClearDesignSelection();
 		}
 
 		/// <summary>
