@@ -25,7 +25,7 @@ namespace ObriRex.Navigator.Design
 		/// flags in WndProc.
 		/// </summary>
 		const int WM_MOUSEMOVE = 0x200;
-		const int WM_MOUSEENTER = 0x2A1;
+		const int WM_MOUSEHOVER = 0x2A1;
 		const int WM_MOUSELEAVE = 0x2A3;
 		const int WM_MOUSEWHEEL = 0x20A;
 
@@ -82,7 +82,7 @@ namespace ObriRex.Navigator.Design
 		/// Cleared while a whole navigator is being destroyed, so OnComponentRemoving does not take
 		/// groups and nodes out of collections that are already being torn down.
 		/// </summary>
-		protected bool					m_bCanRemoveGrupNode = true;
+		protected bool					m_bCanRemoveGroupNode = true;
 
 		protected IMenuCommandService	m_oMenuService = null;
 		protected Point					m_oContextMenuPoint = Point.Empty;
@@ -564,8 +564,7 @@ namespace ObriRex.Navigator.Design
 
 					// add it and select it
 					Control rootComponent = m_oDesignerHost.RootComponent as Control;
-					// Adds the pasted navigator to the root form. The early return then skips the
-					// node cloning for the plain toolbox case below.
+					// Adds the pasted navigator to the root form.
 					rootComponent.Controls.Add(navigator);
 					// The flag keeps OnSelectionServiceChanged from handling a selection that this
 					// method sets itself.
@@ -806,7 +805,7 @@ namespace ObriRex.Navigator.Design
 			{
 				// For mouse messages the LParam packs the x (low word) and y (high word) relative
 				// to the navigator's client area. For example, 0x00280010 gives (16, 40).
-				Point screenPoint = new Point(m.LParam.ToInt32());
+				Point clientPoint = new Point(m.LParam.ToInt32());
 				// The WParam of mouse messages carries the key and button state. Ctrl turns a drop
 				// into a copy; a cleared left-button bit while dragging means the button was
 				// released outside a normal button-up.
@@ -836,11 +835,11 @@ namespace ObriRex.Navigator.Design
 					case WM_LBUTTONDOWN:
 						// tell designer, that mouse is down
 						m_bMouseDown = true;
-						m_oMouseDown = screenPoint;	
+						m_oMouseDown = clientPoint;	
 
 						m_oNavigator.ClearDesignSelection();
 						m_oNavigator.ClearDesignHighlight();
-						Component component = m_oNavigator.GetSubObjectAtPoint(screenPoint);
+						Component component = m_oNavigator.GetSubObjectAtPoint(clientPoint);
 						if (component != null)
 						{
 							
@@ -905,7 +904,7 @@ namespace ObriRex.Navigator.Design
 						{
 							// Same Messenger header strip as in OnContextMenu. The SelectedGroup
 							// check is needed because the header can be empty.
-							if (screenPoint.X > 31 && screenPoint.X < m_oNavigator.Width && screenPoint.Y > 0 && screenPoint.Y < 26 && m_oNavigator.SelectedGroup != null)
+							if (clientPoint.X > 31 && clientPoint.X < m_oNavigator.Width && clientPoint.Y > 0 && clientPoint.Y < 26 && m_oNavigator.SelectedGroup != null)
 							{
 								if (m_oNavigator.SelectedGroup.Panel != null)
 									m_oNavigator.SelectedGroup.Panel.Hide();
@@ -951,7 +950,7 @@ namespace ObriRex.Navigator.Design
 						break;
 
 					case WM_MOUSEMOVE:
-						component = m_oNavigator.GetSubObjectAtPoint(screenPoint);
+						component = m_oNavigator.GetSubObjectAtPoint(clientPoint);
 						// Drops the hover highlight as soon as the pointer leaves a node.
 						if (!(component is Node))
 						{
@@ -981,7 +980,7 @@ namespace ObriRex.Navigator.Design
 
 							Cursor.Current = m_oLastCursor;
 						}
-						else if (screenPoint.X <= 4 || screenPoint.Y <= 4 || screenPoint.X >= m_oNavigator.Width - 8 || screenPoint.Y >= m_oNavigator.Height - 3)
+						else if (clientPoint.X <= 4 || clientPoint.Y <= 4 || clientPoint.X >= m_oNavigator.Width - 8 || clientPoint.Y >= m_oNavigator.Height - 3)
 						{ 
 							// cancel drag drop if outside navigator
 							m_oNavigator.DragDropNode = null;
@@ -1026,7 +1025,7 @@ namespace ObriRex.Navigator.Design
 							{
 								if (component is Node || component is Group)
 								{
-									if (m_oMouseDown != screenPoint)
+									if (m_oMouseDown != clientPoint)
 									{
 										if (m_oDragDropPop == null || !m_oDragDropPop.Visible)
 										{
@@ -1034,8 +1033,8 @@ namespace ObriRex.Navigator.Design
 											// axis before a drag starts, so a plain click never
 											// starts one. For example, a press at (10,10) starts a
 											// drag at (14,10) but not at (13,12).
-											if (Math.Abs(m_oMouseDown.X - screenPoint.X) > 3 
-												|| Math.Abs(m_oMouseDown.Y - screenPoint.Y) > 3)
+											if (Math.Abs(m_oMouseDown.X - clientPoint.X) > 3 
+												|| Math.Abs(m_oMouseDown.Y - clientPoint.Y) > 3)
 											{
 												m_bIsDragging = true;
 												m_oDragNode = component as Node;
@@ -1069,7 +1068,7 @@ namespace ObriRex.Navigator.Design
 							}
 
 							// set drag drop pop
-							if (m_bIsDragging && m_bMouseDown && m_oMouseDown != screenPoint && m_oDragDropPop != null)
+							if (m_bIsDragging && m_bMouseDown && m_oMouseDown != clientPoint && m_oDragDropPop != null)
 							{
 								// CanDrop is worked out again on every move: true over any group,
 								// or over a node that IsSomeParent does not reject for the dragged
@@ -1078,11 +1077,11 @@ namespace ObriRex.Navigator.Design
 								m_oDragDropPop.IsCopy = isCtrl;
 								// The popup follows the pointer, 10 pixels right of and below it,
 								// in screen coordinates.
-								m_oDragDropPop.Left = m_oNavigator.PointToScreen(screenPoint).X + 10;
-								m_oDragDropPop.Top = m_oNavigator.PointToScreen(screenPoint).Y + 10;
+								m_oDragDropPop.Left = m_oNavigator.PointToScreen(clientPoint).X + 10;
+								m_oDragDropPop.Top = m_oNavigator.PointToScreen(clientPoint).Y + 10;
 							
-								Node oNodeAtPoint = m_oNavigator.GetSubObjectAtPoint(screenPoint) as Node;
-								Group oGroupAtPoint = m_oNavigator.GetSubObjectAtPoint(screenPoint) as Group;
+								Node oNodeAtPoint = m_oNavigator.GetSubObjectAtPoint(clientPoint) as Node;
+								Group oGroupAtPoint = m_oNavigator.GetSubObjectAtPoint(clientPoint) as Group;
 
 								if (oGroupAtPoint != null)
 								{
@@ -1114,7 +1113,7 @@ namespace ObriRex.Navigator.Design
 								int nTopBorderPos = m_oSelectedGroup.GroupOrder * (int)m_oNavigator.Style.GroupSize;
 								int nBottomBorderPos = m_oNavigator.Height - ((int)m_oNavigator.Style.GroupSize) * nGroupsBelow;
 
-								if (screenPoint.Y < nBottomBorderPos && nBottomBorderPos - screenPoint.Y < 10)
+								if (clientPoint.Y < nBottomBorderPos && nBottomBorderPos - clientPoint.Y < 10)
 								{
 									// near the bottom border - scroll to down
 									if (m_oDragScrollThread != null) 
@@ -1123,7 +1122,7 @@ namespace ObriRex.Navigator.Design
 									m_oDragScrollThread = new Thread(new ThreadStart(this.OnDragScrollDown));
 									m_oDragScrollThread.Start();
 								}
-								else if(screenPoint.Y < nBottomBorderPos && screenPoint.Y > nTopBorderPos && screenPoint.Y < nTopBorderPos + (int)m_oNavigator.Style.GroupSize + 10)
+								else if(clientPoint.Y < nBottomBorderPos && clientPoint.Y > nTopBorderPos && clientPoint.Y < nTopBorderPos + (int)m_oNavigator.Style.GroupSize + 10)
 								{
 									// near the top border - scroll to up
 									if (m_oDragScrollThread != null) 
@@ -1148,7 +1147,7 @@ namespace ObriRex.Navigator.Design
 								{
 									Group oGroup = component as Group;
 									// only if different
-									if (m_bIsDragging && m_bMouseDown && m_oMouseDown != screenPoint)
+									if (m_bIsDragging && m_bMouseDown && m_oMouseDown != clientPoint)
 									{
 										oGroup.ExpandAll();
 										oGroup.Select();
@@ -1189,16 +1188,16 @@ namespace ObriRex.Navigator.Design
 										// than 3 pixels right of the press point means "make it a
 										// child" in either half. Example: row top 40, height 20: y
 										// 40..49 is in front, 50..60 is after.
-										if (screenPoint.Y >= r.Top && screenPoint.Y < r.Top + (float)r.Height/2)
+										if (clientPoint.Y >= r.Top && clientPoint.Y < r.Top + (float)r.Height/2)
 										{
-											if (screenPoint.X > m_oMouseDown.X + 3)
+											if (clientPoint.X > m_oMouseDown.X + 3)
 												m_oNavigator.DragDropNode = new NodeDragDrop(m_oDragNode, oNode, NodeDropMode.DropUnder);
 											else
 												m_oNavigator.DragDropNode = new NodeDragDrop(m_oDragNode, oNode, NodeDropMode.DropInfront);
 										}
-										else if (screenPoint.Y >= r.Top + (float)r.Height/2 && screenPoint.Y <= r.Bottom)
+										else if (clientPoint.Y >= r.Top + (float)r.Height/2 && clientPoint.Y <= r.Bottom)
 										{
-											if (screenPoint.X > m_oMouseDown.X + 3)
+											if (clientPoint.X > m_oMouseDown.X + 3)
 												m_oNavigator.DragDropNode = new NodeDragDrop(m_oDragNode, oNode, NodeDropMode.DropUnder);
 											else
 												m_oNavigator.DragDropNode = new NodeDragDrop(m_oDragNode, oNode, NodeDropMode.DropAfter);
@@ -1222,11 +1221,11 @@ namespace ObriRex.Navigator.Design
 									else
 									{
 										Rectangle r = m_oNavigator.GetGroupRect(oGroup);
-										if (screenPoint.Y >= r.Top && screenPoint.Y < r.Top + (float)r.Height/2)
+										if (clientPoint.Y >= r.Top && clientPoint.Y < r.Top + (float)r.Height/2)
 										{
 											m_oNavigator.DragDropGroup = new GroupDragDrop(m_oDragGroup, oGroup, GroupDropMode.DropInfront);
 										}
-										else if (screenPoint.Y >= r.Top + (float)r.Height/2 && screenPoint.Y <= r.Bottom)
+										else if (clientPoint.Y >= r.Top + (float)r.Height/2 && clientPoint.Y <= r.Bottom)
 										{
 											m_oNavigator.DragDropGroup = new GroupDragDrop(m_oDragGroup, oGroup, GroupDropMode.DropAfter);
 										}
@@ -1306,8 +1305,8 @@ namespace ObriRex.Navigator.Design
 						}
 						else
 						{
-							Node oDropNode = m_oNavigator.GetSubObjectAtPoint(screenPoint) as Node;
-							Group oDropGroup = m_oNavigator.GetSubObjectAtPoint(screenPoint) as Group;
+							Node oDropNode = m_oNavigator.GetSubObjectAtPoint(clientPoint) as Node;
+							Group oDropGroup = m_oNavigator.GetSubObjectAtPoint(clientPoint) as Group;
 
 							// Dropping a node on itself does nothing.
 							if (oDropNode != null && m_oDragNode != null && oDropNode == m_oDragNode)
@@ -1846,7 +1845,7 @@ namespace ObriRex.Navigator.Design
 				// their collection.
 				if (oNode != null && oNode.Collection.Contains(oNode))
 				{
-					if (m_bCanRemoveGrupNode)
+					if (m_bCanRemoveGroupNode)
 					{
 						oNode.Collection.Remove(oNode);
 					}
@@ -1862,7 +1861,7 @@ namespace ObriRex.Navigator.Design
 				}
 				else if (oGroup != null && oGroup.Collection.Contains(oGroup))
 				{
-					if (m_bCanRemoveGrupNode)
+					if (m_bCanRemoveGroupNode)
 					{
 						oGroup.Collection.Remove(oGroup);
 					}
@@ -1891,15 +1890,14 @@ namespace ObriRex.Navigator.Design
 							// While the navigator is being deleted, each group is destroyed
 							// without being removed from the navigator's collection. The flag
 							// stops the group and node branches above from removing them.
-							m_bCanRemoveGrupNode = false;
+							m_bCanRemoveGroupNode = false;
 
-							Group[] groupArray = oNavigator.Groups.ToGroupArray();
-							foreach( Group group in groupArray )
+							foreach( Group group in oNavigator.Groups.ToGroupArray() )
 							{
 								group.DestroyComponentNoRemove(m_oDesignerHost);
 							}
 
-							m_bCanRemoveGrupNode = true;
+							m_bCanRemoveGroupNode = true;
 						}
 
 					}
@@ -3225,7 +3223,6 @@ namespace ObriRex.Navigator.Design
 			object clonedObject = null;
 			System.Windows.Forms.DataObject clipObject = null;
 
-			// perform only when 1 component is selected
 			ICollection selectedComponents = m_oSelectionService.GetSelectedComponents();
 
 			// An empty selection also clears the shared paste data, so a later paste does not use
