@@ -249,7 +249,7 @@ namespace ObriRex.Navigator
 			{
 				Panel.Left=1;
 				Panel.Width = m_oNavigator.Width-2;
-				// Under WindowsXP the panel sits 2 pixels lower and 1 pixel shorter here than in
+				// Under WindowsXP the panel sits 2 pixels lower and 2 pixels shorter here than in
 				// AddPanel.
 				Panel.Top=m_oNavigator.GetGroupRect(this).Bottom+2;
 				Panel.Height=m_oNavigator.GetGroupDrawingHeight(this)-1;
@@ -298,8 +298,8 @@ namespace ObriRex.Navigator
 			if (Panel.Visible==false)  return;
 			if(m_oNavigator.Theme==(NavigatorTheme.WindowsXP))
 			{
-				// An undocked panel hangs under its own header. A docked panel is aligned so its
-				// bottom meets the next group's header.
+				// A top-docked panel hangs under its own header. A bottom-docked panel is aligned so
+				// its bottom meets the next group's header.
 				if(this.Panel.Dock==GroupPanelDock.Top)
 				{
 					Panel.Left=1;
@@ -327,10 +327,9 @@ namespace ObriRex.Navigator
 					else
 					{
 						Group gr=m_oNavigator.GetGroupAt(this.Index+1);
-						Rectangle r=m_oNavigator.GetGroupRect(gr);
 						// For example, a next group header at Top 300 and a panel height of 120
 						// put the panel at 180.
-						nTop=r.Top-Panel.Height;
+						nTop=m_oNavigator.GetGroupRect(gr).Top-Panel.Height;
 					}
 					Panel.Top=nTop;
 
@@ -460,7 +459,7 @@ namespace ObriRex.Navigator
 				{
 					Panel.Left=31;
 					Panel.Width=m_oNavigator.Width-32;
-					// A docked Messenger panel is kept 1 pixel above the control's bottom edge.
+					// A bottom-docked Messenger panel is kept 1 pixel above the control's bottom edge.
 					Panel.Top=m_oNavigator.Height-Panel.Height-1;
 					if(Panel.Height>m_oNavigator.Height-35)
 					{
@@ -516,8 +515,7 @@ namespace ObriRex.Navigator
 					else
 					{
 						Group gr=m_oNavigator.GetGroupAt(this.Index+1);
-						Rectangle r=m_oNavigator.GetGroupRect(gr);
-						nTop=r.Top-Panel.Height;
+						nTop=m_oNavigator.GetGroupRect(gr).Top-Panel.Height;
 					}
 					Panel.Top=nTop;
 
@@ -670,13 +668,13 @@ namespace ObriRex.Navigator
 		{
 			// A null argument, or one that is not a Group, counts as equal (0), so mixed lists
 			// still sort.
-			Group n = obj as Group;
-			if(n==null)
+			Group oGroup = obj as Group;
+			if(oGroup==null)
 				return 0;
 			// Null text sorts as empty. The comparison lowercases both texts, so sorting ignores
 			// case.
 			string sCur = (Text==null) ? "" : Text;
-			string sObj = (n.Text==null) ? "" : n.Text;
+			string sObj = (oGroup.Text==null) ? "" : oGroup.Text;
 			return String.Compare(sCur.ToLower(), sObj.ToLower());
 		}
 		#endregion
@@ -688,9 +686,7 @@ namespace ObriRex.Navigator
 		/// </summary>
 		public void MoveTop() 
 		{			
-			int nIndex=this.Index;
-			
-			if(nIndex==0)
+			if(this.Index==0)
 				return;
 			// Reordering raises Before/After position events around the move and suppresses node
 			// events while the group is briefly out of the collection.

@@ -314,8 +314,7 @@ namespace ObriRex.Navigator
             Group[] aGroups = ToGroupArray();
             for (int i = 0; i <= aGroups.Length - 1; i++)
             {
-                Group oGroup = aGroups[i] as Group;
-                oGroup.Remove();
+                aGroups[i].Remove();
             }
             if (this.Navigator != null)
             {
