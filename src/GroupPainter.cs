@@ -44,15 +44,14 @@ namespace ObriRex.Navigator
         /// </summary>
         private static Image LoadImage(string imageName)
         {
-            System.Reflection.Assembly a = Assembly.GetAssembly(typeof(GroupPainter));
-            System.IO.Stream o = a.GetManifestResourceStream("ObriRex.Navigator.Images." + imageName);
+            System.IO.Stream oStream = Assembly.GetAssembly(typeof(GroupPainter)).GetManifestResourceStream("ObriRex.Navigator.Images." + imageName);
 
             // A missing resource yields null here instead of an exception, so the failure only
             // appears later, when the image is drawn.
-            if (o == null)
+            if (oStream == null)
                 return null;
 
-            return Image.FromStream(o);
+            return Image.FromStream(oStream);
         }
 
         #endregion Images
@@ -400,8 +399,8 @@ namespace ObriRex.Navigator
 
             if (oGroup.Panel != null)
             {
-                // A free-floating panel (Dock None) pushes the nodes to 4 pixels under its bottom
-                // edge. A docked panel leaves them in place.
+                // A top-docked panel pushes the nodes to 4 pixels under its bottom edge. A
+                // bottom-docked panel leaves them in place.
                 if (oGroup.Panel.Dock == GroupPanelDock.Top)
                 {
                     nY = oGroup.Panel.Bottom + 4;
@@ -496,9 +495,9 @@ namespace ObriRex.Navigator
 
             // These Adds are not guarded. A node or rectangle already present in the navigator's
             // maps throws here, so the maps must be cleared before each paint pass.
-            foreach (Node oItemBoxItem in oSubItemMap.Keys)
+            foreach (Node oSubItem in oSubItemMap.Keys)
             {
-                m_oNavigator.m_mapSubItemToRect.Add(oItemBoxItem, (Rectangle)oSubItemMap[oItemBoxItem]);
+                m_oNavigator.m_mapSubItemToRect.Add(oSubItem, (Rectangle)oSubItemMap[oSubItem]);
             }
 
             foreach (Rectangle oSubItemRect in oSubItemRectMap.Keys)
@@ -722,9 +721,9 @@ namespace ObriRex.Navigator
 
                 // These Adds are not guarded, so the maps must be cleared before each paint or a
                 // duplicate throws.
-                foreach (Node oItemBoxItem in oSubItemMap.Keys)
+                foreach (Node oSubItem in oSubItemMap.Keys)
                 {
-                    m_oNavigator.m_mapSubItemToRect.Add(oItemBoxItem, (Rectangle)oSubItemMap[oItemBoxItem]);
+                    m_oNavigator.m_mapSubItemToRect.Add(oSubItem, (Rectangle)oSubItemMap[oSubItem]);
                 }
 
                 foreach (Rectangle oSubItemRect in oSubItemRectMap.Keys)
@@ -927,9 +926,9 @@ namespace ObriRex.Navigator
 
 			// These Adds are not guarded, so duplicates throw and the maps must be emptied before
 			// each paint pass.
-			foreach (Node oItemBoxItem in oSubItemMap.Keys)
+			foreach (Node oSubItem in oSubItemMap.Keys)
 			{
-				m_oNavigator.m_mapSubItemToRect.Add(oItemBoxItem, (Rectangle) oSubItemMap[oItemBoxItem]);
+				m_oNavigator.m_mapSubItemToRect.Add(oSubItem, (Rectangle) oSubItemMap[oSubItem]);
 			}
 
 			foreach (Rectangle oSubItemRect in oSubItemRectMap.Keys)
@@ -1466,10 +1465,10 @@ namespace ObriRex.Navigator
                 // sText.Length = received length
 
                 // XXXXX = textwidth / received length
-                float nCharWidth = oSizeF.Width / float.Parse(sText.Length.ToString());
+                float fCharWidth = oSizeF.Width / float.Parse(sText.Length.ToString());
 
                 // calculate how many characters it is to much
-                int removeCharacters = (int)((nX + nWidth - m_oNavigator.Width + 15) / nCharWidth) + 3;
+                int removeCharacters = (int)((nX + nWidth - m_oNavigator.Width + 15) / fCharWidth) + 3;
                 // The clamps keep Substring from receiving a negative length when the text is
                 // shorter than the cut.
                 if (removeCharacters < 0)
@@ -1486,11 +1485,11 @@ namespace ObriRex.Navigator
             if (oGroup.UseFormatting == true)
             {
                 CharacterFormat oFormatting = new CharacterFormat(oFont, oBrush, 0.0F, HotkeyPrefix.None, true);
-                StringDrawUtils.GetInstance().DrawString(oGraphics, sText, new PointF(nX + 2, nY + 1 + (float)13- (int)((float)oSizeF.Height / 2F)), oFormatting, ParagraphAlignment.Left);
+                StringDrawUtils.GetInstance().DrawString(oGraphics, sText, new PointF(nX + 2, nY + 1 + (float)13- (int)(oSizeF.Height / 2F)), oFormatting, ParagraphAlignment.Left);
             }
             else
             {
-                oGraphics.DrawString(sText, oFont, oBrush, nX + 2, nY + 1 + 13 - (int)((float)oSizeF.Height / 2F));
+                oGraphics.DrawString(sText, oFont, oBrush, nX + 2, nY + 1 + 13 - (int)(oSizeF.Height / 2F));
             }
 
             oBrush.Dispose();
@@ -1632,10 +1631,10 @@ namespace ObriRex.Navigator
 				// sText.Length = received length
 			
 				// XXXXX = textwidth / received length
-				float nCharWidth = oSizeF.Width / float.Parse(sText.Length.ToString());
+				float fCharWidth = oSizeF.Width / float.Parse(sText.Length.ToString());
 			
 				// calculate how many characters it is to much
-				int removeCharacters = (int) ((nTextX + nWidth - m_oNavigator.Width + 15) / nCharWidth) + 3;
+				int removeCharacters = (int) ((nTextX + nWidth - m_oNavigator.Width + 15) / fCharWidth) + 3;
 				if(removeCharacters < 0)
 					removeCharacters = 0;
 

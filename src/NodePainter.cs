@@ -36,14 +36,14 @@ namespace ObriRex.Navigator
 		/// descendant.
 		/// </summary>
 		private void PaintNodeExpanded(Node oNode, Graphics oGraphics, ref int nX, 
-			ref int nY, int Width, ref System.Collections.Hashtable m_mapSubItemToRect, 
+			ref int nY, int nWidth, ref System.Collections.Hashtable m_mapSubItemToRect, 
 			ref System.Collections.Hashtable m_mapRectToSubItem, 
 			ref System.Collections.Hashtable m_mapRectToItemBox, 
 			ref System.Collections.Hashtable m_mapItemBoxToRect)
 		{
-			// The right edge stops 5 pixels short of Width, and the height covers the node's own
+			// The right edge stops 5 pixels short of nWidth, and the height covers the node's own
 			// row only, not its children.
-			Rectangle NodeRect = new Rectangle(nX, nY, (Width - nX) - 5, oNode.GetHeight(oGraphics));
+			Rectangle NodeRect = new Rectangle(nX, nY, (nWidth - nX) - 5, oNode.GetHeight(oGraphics));
 
 			oNode.NodeOrder = m_nNodeOrder;
 			m_nNodeOrder++;
@@ -103,7 +103,7 @@ namespace ObriRex.Navigator
 				PaintNodeText(oNode, oGraphics, nX, nY);
 
 				if(oNode.DesignHighlighted)
-					oGraphics.DrawRectangle(System.Drawing.Pens.Black, NodeRect.Left + 2, NodeRect.Top - 1, Width - NodeRect.Left - 7 - m_oNavigator.GetScrollBarWidth(), NodeRect.Height - 2);
+					oGraphics.DrawRectangle(System.Drawing.Pens.Black, NodeRect.Left + 2, NodeRect.Top - 1, nWidth - NodeRect.Left - 7 - m_oNavigator.GetScrollBarWidth(), NodeRect.Height - 2);
 			}
 			
 			//Paint the top of the next node if its scrolls below the group header
@@ -147,7 +147,7 @@ namespace ObriRex.Navigator
 							// relative to this node and not cumulatively across siblings.
 							int nIndent = nX;
 							nX = nX + 12;
-							this.PaintNode(oSubNode, oGraphics, ref nX, ref nY, Width, ref m_mapSubItemToRect, ref m_mapRectToSubItem, ref m_mapRectToItemBox, ref m_mapItemBoxToRect);
+							this.PaintNode(oSubNode, oGraphics, ref nX, ref nY, nWidth, ref m_mapSubItemToRect, ref m_mapRectToSubItem, ref m_mapRectToItemBox, ref m_mapItemBoxToRect);
 							nX = nIndent;
 						}
 					}
@@ -181,7 +181,7 @@ namespace ObriRex.Navigator
 					{
 						int nIndent = nX;
 						nX = nX + 12;
-						this.PaintNode(oSubNode, oGraphics, ref nX, ref nY, Width, ref m_mapSubItemToRect, ref m_mapRectToSubItem, ref m_mapRectToItemBox, ref m_mapItemBoxToRect);
+						this.PaintNode(oSubNode, oGraphics, ref nX, ref nY, nWidth, ref m_mapSubItemToRect, ref m_mapRectToSubItem, ref m_mapRectToItemBox, ref m_mapItemBoxToRect);
 						nX = nIndent;
 					}
 				}
@@ -389,7 +389,7 @@ namespace ObriRex.Navigator
 
 				Color oColor = oNode.GetLineColor();
 				if(nAlpha != 255)
-					oColor = Color.FromArgb(nAlpha, (int)oColor.R, (int)oColor.G, (int)oColor.B);
+					oColor = Color.FromArgb(nAlpha, oColor.R, oColor.G, oColor.B);
 
 				oPen = new Pen(oColor, 1);
 
@@ -481,7 +481,7 @@ namespace ObriRex.Navigator
 
 						Color oColor = oNode.GetLineColor();
 						if(nAlpha != 255)
-							oColor = Color.FromArgb(nAlpha, (int)oColor.R, (int)oColor.G, (int)oColor.B);
+							oColor = Color.FromArgb(nAlpha, oColor.R, oColor.G, oColor.B);
 
 						oPen = new Pen(oColor, 1);
 						oGraphics.DrawRectangle(oPen, NodeBox);
@@ -498,7 +498,7 @@ namespace ObriRex.Navigator
 
 						Color oColor = oNode.GetLineColor();
 						if(nAlpha != 255)
-							oColor = Color.FromArgb(nAlpha, (int)oColor.R, (int)oColor.G, (int)oColor.B);
+							oColor = Color.FromArgb(nAlpha, oColor.R, oColor.G, oColor.B);
 
 						oPen = new Pen(oColor, 1);
 						oGraphics.DrawRectangle(oPen, NodeBox);
@@ -515,7 +515,7 @@ namespace ObriRex.Navigator
 
 					Color oColor = oNode.GetLineColor();
 					if(nAlpha != 255)
-						oColor = Color.FromArgb(nAlpha, (int)oColor.R, (int)oColor.G, (int)oColor.B);
+						oColor = Color.FromArgb(nAlpha, oColor.R, oColor.G, oColor.B);
 
 					oPen = new Pen(oColor, 1);
 					oGraphics.DrawRectangle(oPen, NodeBox);
@@ -595,7 +595,7 @@ namespace ObriRex.Navigator
 
 			Color oColor = oNode.GetForeColor();
 			if(nAlpha != 255)
-				oColor = Color.FromArgb(nAlpha, (int)oColor.R, (int)oColor.G, (int)oColor.B);
+				oColor = Color.FromArgb(nAlpha, oColor.R, oColor.G, oColor.B);
 
 			Brush oBrush = new SolidBrush(oColor);
 
@@ -608,7 +608,6 @@ namespace ObriRex.Navigator
 				oGraphics.DrawString(sText, oChoiceFont, oBrush, nX + 2, nY);
 
 			oBrush.Dispose();
-			oBrush = Brushes.Black;
 
 			// A small stepped triangle after the caption marks a collapsed node that has children.
 			if(oNode.GetShowSubitemsIndicator())
@@ -646,32 +645,32 @@ namespace ObriRex.Navigator
 
 			if(style == UnderlineStyle.Tilde)
 			{
-				Pen LineBackColor = null;
+				Pen oBackgroundPen = null;
 				// The gaps in the tilde are filled with the row's background color, or with the
 				// selection color when the node is selected, so they blend into the highlight.
 				if(!oNode.IsSelected)
-					LineBackColor = oNode.GetUnderlineBackColor();
+					oBackgroundPen = oNode.GetUnderlineBackColor();
 				else
-					LineBackColor = new Pen(oNode.GetSelectedBackColor(), 1);
+					oBackgroundPen = new Pen(oNode.GetSelectedBackColor(), 1);
 
 				// Three rows of alternating pixels, stepping 4, 2 and 4, together form the wave.
 				for(int n = 0; (nX + 4 + n) < (nX + sfSize.Width); n+=4)
 				{				
 					oGraphics.DrawLine(UnderlinePen, nX + 4 + n, nY + sfSize.Height - 2, nX + 5 + n, nY + sfSize.Height - 2);
-					oGraphics.DrawLine(LineBackColor, nX + 5 + n, nY + sfSize.Height - 2, nX + 6 + n, nY + sfSize.Height - 2);
+					oGraphics.DrawLine(oBackgroundPen, nX + 5 + n, nY + sfSize.Height - 2, nX + 6 + n, nY + sfSize.Height - 2);
 				}
 				for(int n = 0; (nX + 4 + n) < (nX + sfSize.Width); n+=2)
 				{				
 					oGraphics.DrawLine(UnderlinePen, nX + 5 + n, nY + sfSize.Height - 1, nX + 6 + n, nY + sfSize.Height - 1);
-					oGraphics.DrawLine(LineBackColor, nX + 6 + n, nY + sfSize.Height - 1, nX + 7 + n, nY + sfSize.Height - 1);
+					oGraphics.DrawLine(oBackgroundPen, nX + 6 + n, nY + sfSize.Height - 1, nX + 7 + n, nY + sfSize.Height - 1);
 				}
 				for(int n = 0; (nX + 4 + n) < (nX + sfSize.Width); n+=4)
 				{				
 					oGraphics.DrawLine(UnderlinePen, nX + 6 + n, nY + sfSize.Height, nX + 7 + n, nY + sfSize.Height);
-					oGraphics.DrawLine(LineBackColor, nX + 7 + n, nY + sfSize.Height, nX + 8 + n, nY + sfSize.Height);
+					oGraphics.DrawLine(oBackgroundPen, nX + 7 + n, nY + sfSize.Height, nX + 8 + n, nY + sfSize.Height);
 				}
 
-				LineBackColor.Dispose();
+				oBackgroundPen.Dispose();
 			}
 			else
 			{
