@@ -22,7 +22,7 @@ namespace ObriRex.Navigator
 		private GroupPanelDock m_Dock;
 		private NavigatorTheme m_Theme;
 		private Color m_BackFadeColor = Color.White;
-		private bool m_BottomLine = true;
+		private bool m_BorderLine = true;
 		private Color m_LineColor = Color.LightGray;
 
 		/// <summary>
@@ -288,11 +288,11 @@ namespace ObriRex.Navigator
 		{
 			get
 			{
-				return m_BottomLine;
+				return m_BorderLine;
 			}
 			set
 			{
-				m_BottomLine = value;
+				m_BorderLine = value;
 				Invalidate();
 			}
 		}
@@ -335,8 +335,7 @@ namespace ObriRex.Navigator
 			{
 				// Top is always added, so the panel can never lose its top anchor; for example,
 				// Bottom becomes Top | Bottom.
-				AnchorStyles anchor = value | AnchorStyles.Top;
-				base.Anchor = anchor;
+				base.Anchor = value | AnchorStyles.Top;
 			}
 		}
 		//-----------------------------------------------------------------------------

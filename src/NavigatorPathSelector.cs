@@ -167,11 +167,11 @@ namespace ObriRex.Navigator
 				{
 					if ( m_FirstDropDownOn )
 					{
-						DrawComboButton( e.Graphics, pos - 1 );
+						DrawDownArrow( e.Graphics, pos - 1 );
 					}
 					else
 					{
-						DrawComboButton2( e.Graphics, pos - 1 );
+						DrawRightArrow( e.Graphics, pos - 1 );
 					}
 				}
 				else
@@ -200,11 +200,11 @@ namespace ObriRex.Navigator
 			// Down arrow while this node's menu is open, right arrow otherwise.
 			if ( node == m_DropDownNode )
 			{
-				DrawComboButton( e.Graphics, pos + (int) size.Width + 1 );
+				DrawDownArrow( e.Graphics, pos + (int) size.Width + 1 );
 			}
 			else
 			{
-				DrawComboButton2( e.Graphics, pos + (int) size.Width + 1 );
+				DrawRightArrow( e.Graphics, pos + (int) size.Width + 1 );
 			}
 			// Text width + 13 includes the 12 px arrow; the mouse handlers treat the last 12 px as
 			// the arrow half. Hashtable.Add throws on a duplicate key, and x advances by at least
@@ -228,11 +228,11 @@ namespace ObriRex.Navigator
 
             if (m_GroupDropDown)
             {
-                DrawComboButton(e.Graphics, pos + (int)size.Width + 1);
+                DrawDownArrow(e.Graphics, pos + (int)size.Width + 1);
             }
             else
             {
-                DrawComboButton2(e.Graphics, pos + (int)size.Width + 1);
+                DrawRightArrow(e.Graphics, pos + (int)size.Width + 1);
             }
             m_MapBtn2Node.Add(new Rectangle(pos, 0, (int)size.Width + 13, Height), grp);
 		}		
@@ -256,7 +256,7 @@ namespace ObriRex.Navigator
 		/// Down-pointing arrow in a 12 px cell starting at left; the top row spans left + 2 to left
 		/// + 8 and each row below narrows toward the middle.
 		/// </summary>
-		private void DrawComboButton( Graphics graphics, int left )
+		private void DrawDownArrow( Graphics graphics, int left )
 		{
 			Pen pen = new Pen( m_Style.ForeColor );
 
@@ -287,7 +287,7 @@ namespace ObriRex.Navigator
 		/// <summary>
 		/// Right-pointing arrow; its tallest column is at left + 4 and spans seven pixels.
 		/// </summary>
-		private void DrawComboButton2( Graphics graphics, int left )
+		private void DrawRightArrow( Graphics graphics, int left )
 		{
 			Pen pen = new Pen( m_Style.ForeColor );
 
@@ -320,8 +320,7 @@ namespace ObriRex.Navigator
 
 		protected override void OnMouseUp( MouseEventArgs e )
 		{
-			Point p = new Point(e.X, e.Y) ;
-			ProccesMouseClick( p );
+			ProcessMouseClick( new Point(e.X, e.Y) );
 			base.OnMouseUp( e );
 		}
 
@@ -336,7 +335,7 @@ namespace ObriRex.Navigator
 		/// Acts on the area under p. Whether the label or the arrow was hit comes from
 		/// m_HighlightRectType as set by the last mouse move, not from p itself.
 		/// </summary>
-		internal void ProccesMouseClick( Point p )
+		internal void ProcessMouseClick( Point p )
 		{
 			// first save the mouse position.
 
@@ -379,8 +378,8 @@ namespace ObriRex.Navigator
 					break;
 				}
 
-				Node d = m_MapBtn2Node[ rect ] as Node;
-				if ( d == null )	// first dropdown clicked
+				Node node = m_MapBtn2Node[ rect ] as Node;
+				if ( node == null )	// first dropdown clicked
 				{
 					// Leading menu: hidden ancestors, a separator if there are any, then every
 					// group.
@@ -413,27 +412,27 @@ namespace ObriRex.Navigator
 					break;
 				}
 
-				ContextMenu menu2 = new ContextMenu();
+				ContextMenu childMenu = new ContextMenu();
 				m_MapItem2Node.Clear();
 				if ( m_HighlightRectType == HighlightRectType.Left || m_HighlightRectType == HighlightRectType.Full )
 				{
-					this.Navigator.SelectedNode = d;
+					this.Navigator.SelectedNode = node;
 				}
 				else if ( m_HighlightRectType == HighlightRectType.Right )
 				{
-					foreach ( Node n in d.Nodes )
+					foreach ( Node n in node.Nodes )
 					{
-						MenuItem item = menu2.MenuItems.Add( n.Text );
+						MenuItem item = childMenu.MenuItems.Add( n.Text );
 						m_MapItem2Node.Add( item, n );
 						item.Click += new EventHandler( item_Click );
 					}
 
 					m_FirstDropDownOn = false;
                     m_GroupDropDown = false;
-					m_DropDownNode = d;
+					m_DropDownNode = node;
 					Refresh();
-					menu2.Collapse += new EventHandler( menu_Collapse );
-					menu2.Show( this, new Point( rect.Right - 12, Height ) );
+					childMenu.Collapse += new EventHandler( menu_Collapse );
+					childMenu.Show( this, new Point( rect.Right - 12, Height ) );
 				}
 				break;
 			}
