@@ -821,7 +821,7 @@ namespace ObriRex.Navigator
 		/// <summary>
 		/// Creates a pen in the tree back color; the caller disposes it.
 		/// </summary>
-		internal Pen GetUnderlineBackColor()
+		internal Pen GetUnderlineBackPen()
 		{
 			if(m_oGroup!=null && m_oGroup.Navigator!=null)
 				return new Pen(m_oGroup.GetTreeBackColor());

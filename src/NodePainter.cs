@@ -649,7 +649,7 @@ namespace ObriRex.Navigator
 				// The gaps in the tilde are filled with the row's background color, or with the
 				// selection color when the node is selected, so they blend into the highlight.
 				if(!oNode.IsSelected)
-					oBackgroundPen = oNode.GetUnderlineBackColor();
+					oBackgroundPen = oNode.GetUnderlineBackPen();
 				else
 					oBackgroundPen = new Pen(oNode.GetSelectedBackColor(), 1);
 
